@@ -1,0 +1,14 @@
+using RennoRo.Sdk.Comm.Hid;
+using RennoRo.Sdk.ConnectionDetection;
+
+namespace RennoRo.Sdk.GNP;
+
+internal interface IGnpChannelFactory
+{
+    /// <summary>
+    /// Builds the GNP channel for one transport on top of its HID channel, with the monitor that
+    /// reports when it disconnects.
+    /// </summary>
+    IGnpCommunicationChannel CreateGnpChannel(string transportId, IHidIOChannel hidChannel,
+        IDisconnectMonitor disconnectMonitor);
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
+
+namespace RennoRo.Sdk.DeviceConnector.Protocol.Serializer
+{
+    /// <summary>
+    /// Reads a byte field written as either a single number or an array, always producing byte[].
+    /// </summary>
+    public class SingleOrArrayConverter : JsonConverter<Object>
+    {
+        public override bool CanConvert(Type typeToConvert)
+        {
+            return typeToConvert == typeof(byte) || typeToConvert == typeof(byte[]);
+        }
+
+        public override object? Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+        {
+
+            var token = JsonNode.Parse(ref reader);
+
+            if (token is JsonArray jArray)
+                return jArray.Select(i=>(byte) i!.AsValue()).ToArray();
+            return new byte[] { (byte)token.AsValue()! };
+        }
+
+        public override void Write(Utf8JsonWriter writer, object value, JsonSerializerOptions options)
+        {
+            byte[] data = value as byte[];
+            // A one-byte array is written as a bare number, so [5] and 5 read back identically.
+            if (data.Length == 1)
+            {
+                writer.WriteNumberValue((int)data[0]);
+            }
+            else
+            {
+                writer.WriteStartArray();
+                for (int i = 0; i < data.Length; i++)
+                {
+                    writer.WriteNumberValue((int)data[i]);
+                }
+                writer.WriteEndArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuavaVia;
+
+public interface IDefinitionInstaller
+{
+    /// <summary>
+    /// Returns whether the bundle was installed.
+    /// </summary>
+    bool InstallDefinition(string bundlePath);
+}

@@ -1,0 +1,62 @@
+using RennoRo.Sdk.Properties;
+using Newtonsoft.Json.Linq;
+
+namespace QuavaVia.SDK;
+
+public static class PropertyTransactionExtensions
+{
+    /// <summary>
+    /// Any non-object token yields an empty dictionary rather than an error.
+    /// </summary>
+    public static Dictionary<string, PropertyValue> CreateDictionaryFromJson(JToken json)
+    {
+        var dict = new Dictionary<string, PropertyValue>(); 
+        if (json.Type == JTokenType.Object)
+        {
+            foreach (var prop in ((JObject)json).Properties())
+            {
+                dict[prop.Name] = CreatePropertyValue(prop.Value);
+            }
+        }
+        return dict;
+    }
+
+    private static PropertyValue CreatePropertyValue(JToken token)
+    {
+        if (token.Type == JTokenType.Object)
+        {
+            var subDict = new Dictionary<string, PropertyValue>();
+            foreach (var prop in ((JObject)token).Properties())
+            {
+                subDict[prop.Name] = CreatePropertyValue(prop.Value);
+            }
+            return new ObjectPropertyValue(subDict);
+        } 
+        // Every non-object leaf is cast to int, so strings, booleans or arrays here throw, and
+        // fractional numbers are truncated.
+        return new IntegerPropertyValue((int)token); 
+    }
+
+    public static void SetProperty(this IPropertyTransaction transaction, string propertyName, JToken value) {
+        var type = value.Type;
+        // Integers and booleans keep their type; objects become nested values whose leaves must be
+        // integers.
+        switch (type) {
+            case JTokenType.Integer:
+                transaction.Set(propertyName, new IntegerPropertyValue((int)value));
+                break;
+            case JTokenType.Object:
+                var jtObject = CreateDictionaryFromJson(value);
+                transaction.Set(propertyName, new ObjectPropertyValue(jtObject));
+                break;
+            case var b when b == JTokenType.Boolean:
+                transaction.Set(propertyName, new BooleanPropertyValue((bool)value));
+                break;
+            default:
+                // Null tokens become an empty string; arrays make Value<string> throw.
+                var stringValue = value.Value<string>() ?? "";
+                transaction.Set(propertyName, new StringPropertyValue(stringValue));
+                break;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Text.Json.Nodes;
+using RennoRo.Sdk.Device;
+
+namespace RennoRo.Sdk.Properties;
+
+/// <summary>
+/// Wraps a JSON value as a device setting value.
+/// </summary>
+public class JsonPropertyValue : PropertyValue
+{
+    public JsonPropertyValue(JsonNode value)
+    {
+        Value = value;
+    }
+
+    public JsonNode Value { get; }
+
+
+    /// <inheritdoc />
+    public override bool Equals(PropertyValue? other)
+    {
+        // Compares node references, so two wrappers with equal JSON content but different node
+        // instances are not equal.
+        return other is JsonPropertyValue otherValue && ((object)otherValue.Value).Equals(Value);
+    }
+
+    /// <inheritdoc />
+    public override int GetHashCode()
+    {
+        // Reference-based, so it stays consistent with Equals.
+        return ((object)Value).GetHashCode();
+    }
+    
+    /// <inheritdoc />
+    public override string ToString()
+    {
+        return ((object)Value).ToString();
+    }
+}

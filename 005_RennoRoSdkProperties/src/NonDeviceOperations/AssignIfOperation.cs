@@ -1,0 +1,47 @@
+using RennoRo.Sdk.Core.Types;
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+
+
+namespace RennoRo.Sdk.Properties.NonDeviceOperations
+{
+    /// <summary>
+    /// Picks one of two context variables by a boolean condition and stores it in the output.
+    /// </summary>
+    internal class AssignIfOperation : IOperation
+    {
+        private readonly string condition;
+        private readonly string thenVarName;
+        private readonly string elseVarName;
+        private readonly string output;
+        private readonly JsonNode defintion;
+
+        public AssignIfOperation(string condition, string thenVarName, string elseVarName, string output, JsonNode defintion )
+        {
+            this.condition = condition;
+            this.thenVarName = thenVarName;
+            this.elseVarName = elseVarName;
+            this.output = output;
+            this.defintion = defintion;
+        }
+
+        public IEnumerable<IOperation> Flatten() => new[] { this };
+
+        public IObservable<Context> Perform(Context ctx, IDevice device )
+        {
+            // All three variables are fetched before branching, so a missing variable fails even
+            // when its branch would not be taken.
+            var cond = ctx.GetMandatory(condition, defintion );
+            var then = ctx.GetMandatory(thenVarName, defintion );
+            var @else = ctx.GetMandatory(elseVarName, defintion);
+
+            // The chosen node is stored without cloning, so output and source share the same node.
+            if ( cond.GetVariableAs<bool>( defintion ) ) ctx[output] = then;
+            else ctx[output] = @else;
+
+            return Observable.Return( ctx );
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+
+namespace RennoRo.Sdk.Properties.NonDeviceOperations
+{
+    /// <summary>
+    /// Compares two context variables. Values of different JSON kinds are never equal, and only
+    /// strings, numbers and booleans are supported.
+    /// </summary>
+    internal class EqualityComparer
+    {
+        private readonly string compare;
+        private readonly string compareTo;
+        private readonly JsonNode defintion;
+
+        public EqualityComparer( string compare, string compareTo, JsonNode defintion )
+        {
+            this.compare = compare;
+            this.compareTo = compareTo;
+            this.defintion = defintion;
+        }
+
+        public bool IsSatisfiedIn( Context ctx )
+        {
+            var left = ctx.GetMandatory( compare, defintion );
+            var right = ctx.GetMandatory( compareTo, defintion );
+
+            var leftKind = left.GetValueKind();
+            var rightKind = right.GetValueKind();
+
+            // This kind check runs first, so 1 and "1" compare unequal instead of throwing.
+            return leftKind != rightKind ? false : AreEqual( leftKind, left, right );
+        }
+
+        private static bool AreEqual( JsonValueKind valueKind, JsonNode a, JsonNode b ) =>
+
+            a is JsonValue aValue ?
+                AreEqual( valueKind, aValue, b as JsonValue ) :
+                throw new PropertyDeclarationException( "The equality operation is not supported for this data type" );
+
+        private static bool AreEqual( JsonValueKind valueKind, JsonValue a, JsonValue? b )
+        {
+            return valueKind switch
+            {
+                JsonValueKind.String => a.GetValue<string>() == b!.GetValue<string>(),
+                JsonValueKind.Number => a.GetValue<object>().ToString() == b!.GetValue<object>().ToString(),
+                
+                JsonValueKind.True or JsonValueKind.False => a.GetValue<bool>() == b!.GetValue<bool>(),
+
+#pragma warning disable CA1303
+                _ => throw new PropertyDeclarationException( "The equality operation is not supported for this data type" ),
+#pragma warning restore CA1303
+            };
+        }
+    }
+}
