@@ -1,5 +1,4 @@
 using System.Text.Json.Nodes;
-using RennoRo.Sdk.Device;
 
 namespace RennoRo.Sdk.Properties;
 
@@ -14,6 +13,8 @@ public class JsonPropertyValue : PropertyValue
     }
 
     public JsonNode Value { get; }
+
+    internal override JsonNode ToJsonNode() => Value;
 
 
     /// <inheritdoc />

@@ -46,7 +46,7 @@ class HidEventOperation : IOperation
                  .Switch()
                  .Where(Matches)
                  .Select(inputReport => converter.Deserialize(inputReport.Data))
-                 .SelectNotNull()
+                 .WhereNotNull()
                  .Select(res => new Context { { dst, res } });
 
     public virtual IEnumerable<IOperation> Flatten()
