@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 namespace RennoRo.Sdk.Properties.Converters;
 
 /// <summary>
-/// An unsigned little-endian integer of a fixed number of bytes (1 to 4).
+/// An unsigned big-endian integer of a fixed number of bytes (1 to 4).
 /// </summary>
 class IntegerByteConverter : IByteConverter
 {
@@ -20,8 +20,8 @@ class IntegerByteConverter : IByteConverter
             throw new PropertyValueException("Expected " + size + " byte(s) for an integer, but got " + data.Length);
 
         long value = 0;
-        for (var i = size - 1; i >= 0; i--)
-            value = (value << 8) | data[i];
+        foreach (var b in data)
+            value = (value << 8) | b;
 
         return value;
     }
@@ -34,7 +34,7 @@ class IntegerByteConverter : IByteConverter
 
         var bytes = new byte[size];
         for (var i = 0; i < size; i++)
-            bytes[i] = (byte)(number >> (8 * i));
+            bytes[size - 1 - i] = (byte)(number >> (8 * i));
 
         return bytes;
     }
