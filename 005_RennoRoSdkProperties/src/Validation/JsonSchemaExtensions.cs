@@ -4,6 +4,7 @@ using Json.Schema;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 
 namespace RennoRo.Sdk.Properties.Validation
 {
@@ -38,13 +39,15 @@ namespace RennoRo.Sdk.Properties.Validation
         public static string ToJsonString( this JsonSchema schema ) => schema.ToJsonDocument().RootElement.ToString();
 
         /// <summary>
-        /// Round-trips through JSON text so the subschema can be parsed as a standalone schema. The
-        /// pointer must resolve, or the null result causes an exception.
+        /// Round-trips through JSON text so the subschema can be parsed as a standalone schema. Null
+        /// when the path leads to no schema object (a boolean schema, or a $ref).
         /// </summary>
-        public static JsonSchema  GetSubschema( this JsonSchema schema, JsonPointer pointer ) =>
-            JsonSchema.FromText( pointer.Evaluate( schema.ToJsonDocument().RootElement )!.ToString() );
+        public static JsonSchema?  GetSubschema( this JsonSchema schema, JsonPointer pointer ) =>
+            pointer.Evaluate( schema.ToJsonDocument().RootElement ) is { ValueKind: JsonValueKind.Object } subschema
+                ? JsonSchema.FromText( subschema.GetRawText() )
+                : null;
 
         public static IJsonSchemaKeyword? GetKeywordAt( this JsonSchema schema, JsonPointer pointer, string key ) =>
-            schema.GetSubschema( pointer )[key];
+            schema.GetSubschema( pointer )?[key];
     }
 }

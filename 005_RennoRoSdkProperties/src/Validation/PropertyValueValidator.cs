@@ -44,12 +44,12 @@ namespace RennoRo.Sdk.Properties.Validation
                     // subschema holding it, so the keyword is looked up in that subschema rather
                     // than the root.
                     var keyword = Schema.GetKeywordAt( result.EvaluationPath, error.Key );
-                    return GetConstraint( keyword );
+                    return GetConstraint( keyword, error.Key );
                 } ) ?? Enumerable.Empty<ValueConstraint>() )
             .Concat( result.Details.SelectMany( GetBrokenConstraints ) )
             .ToArray();
 
-        private static ValueConstraint GetConstraint( IJsonSchemaKeyword? keyword )
+        private static ValueConstraint GetConstraint( IJsonSchemaKeyword? keyword, string key )
         {
             // Keywords without a dedicated constraint class fall back to a generic constraint
             // carrying only the keyword name.
@@ -63,7 +63,8 @@ namespace RennoRo.Sdk.Properties.Validation
                // becomes integer.
                case TypeKeyword type: return new TypeConstraint( type.Type.ToString().ToLowerInvariant() );
                case EnumKeyword _: return new EnumConstraint();
-               default: return new ValueConstraint( SchemaKeywordRegistry.Keyword( keyword! ) );
+               case null: return new ValueConstraint( key );
+               default: return new ValueConstraint( SchemaKeywordRegistry.Keyword( keyword ) );
             };
         }
     }
