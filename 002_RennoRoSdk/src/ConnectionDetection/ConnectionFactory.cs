@@ -78,26 +78,33 @@ internal class ConnectionFactory : IConnectionFactory
 
         if (gnpChannel != null)
         {
-            communicationChannels.Add(gnpChannel);
-
             // Probing is cancelled when the device disconnects, so a detach during probing stops
             // the address loop instead of waiting on every candidate timeout.
             using var cancellation = CancellationSubscription.From(disconnectMonitor);
 
-            var (address, dt) = await GetPreferredAddress(gnpChannel, attach, cancellation.CancellationToken);
+            try
+            {
+                var (address, dt) = await GetPreferredAddress(gnpChannel, attach, cancellation.CancellationToken);
 
-            deviceType = dt;
+                deviceType = dt;
+                communicationChannels.Add(gnpChannel);
 
-            // In case of dongles we remap the addresses to make the dongle appear as a headset
-            if (deviceType == Core.Types.DeviceType.Dongle)
-                gnpChannel = new FilteredGnpCommunicationChannel(gnpChannel,
-                    filter: p => p.Source == Address.Base,
-                    map: new DongleAddressRemapper(Address.Headset1));
+                // In case of dongles we remap the addresses to make the dongle appear as a headset
+                if (deviceType == Core.Types.DeviceType.Dongle)
+                    gnpChannel = new FilteredGnpCommunicationChannel(gnpChannel,
+                        filter: p => p.Source == Address.Base,
+                        map: new DongleAddressRemapper(Address.Headset1));
 
-            // The default channel binds the probed address, letting later reads and writes omit an
-            // explicit target.
-            var defaultGnpComChannel = new DefaultGnpChannel(gnpChannel, address);
-            communicationChannels.Add(defaultGnpComChannel);
+                // The default channel binds the probed address, letting later reads and writes omit an
+                // explicit target.
+                var defaultGnpComChannel = new DefaultGnpChannel(gnpChannel, address);
+                communicationChannels.Add(defaultGnpComChannel);
+            }
+            catch (DeviceDisconnectedException e)
+            {
+                // No address answered: the device stays connected through its other channels.
+                _logger.Write($"No GNP channel for {attach.TransportId}: {e.Message}", LogLevel.Warning);
+            }
         }
 
         // Add the optional EasyCallControlChannel when the device supports call control
@@ -153,8 +160,8 @@ internal class ConnectionFactory : IConnectionFactory
         return connectionType switch
         {
             EventConnectionType.Usb => ConnectionType.Usb,
-            EventConnectionType.Bluetooth => ConnectionType.Bluetooth,
-            EventConnectionType.BluetoothLE => ConnectionType.BluetoothLe,
+            EventConnectionType.BluetoothClassic => ConnectionType.Bluetooth,
+            EventConnectionType.BluetoothLe => ConnectionType.BluetoothLe,
             _ => throw new NotSupportedException($"Unsupported connection type: {connectionType}")
         };
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using RennoRo.Sdk.Core;
 using RennoRo.Sdk.Core.Types;
@@ -68,7 +69,8 @@ namespace RennoRo.Sdk.DeviceModeling
 				var baseVariant = await ReadVariantFromCommand(gnpChannel, IdentSubcommand.PrimHsType);
 				return baseVariant;
 			}
-			catch (FeatureNotSupportedException)
+			catch (Exception e) when (e is FeatureNotSupportedException
+			                          || e is NackException nack && nack.Nack == NackSubcommand.UnknownSubCmd)
 			{
 				var variant = await ReadStandardVariant(gnpChannel);
 				return variant;

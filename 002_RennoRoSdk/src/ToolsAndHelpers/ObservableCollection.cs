@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using RennoRo.Sdk.Core;
@@ -104,12 +105,14 @@ namespace RennoRo.Sdk.ToolsAndHelpers
             if (tempItems.Any(item => item.item.IsEqual(toAdd)))
                 throw new UnexpectedException($"This item has already been added: {toAdd}");
 
-            // Subscribe to disconnects, so we may remove the item and handle its dispose
-            var disconnectSub = toAdd.OnDisconnect.Take(1)
-                .Subscribe(_ => RemoveItem(toAdd));
-
+            var disconnectSub = new SingleAssignmentDisposable();
             tempItems.Add((toAdd, disconnectSub));
             items.OnNext(tempItems);
+
+            // Subscribe to disconnects, so we may remove the item and handle its dispose. The item is
+            // listed first, so one that is already disconnected is removed again at once.
+            disconnectSub.Disposable = toAdd.OnDisconnect.Take(1)
+                .Subscribe(_ => RemoveItem(toAdd));
 
             return toAdd;
         }

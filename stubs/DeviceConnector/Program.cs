@@ -1,0 +1,286 @@
+// Stand-in for the Fenlario Device Connector, the native program that the SDK starts to reach USB and Bluetooth
+// devices. It is no device simulator: it answers the SDK's messages from a devices file, nothing more.
+// Frames go to stdout, logs to stderr. It ends when the SDK closes its stdin.
+//
+// The devices file is named by the environment variable FENLARIO_DEVICES_FILE (no variable or no file: no devices).
+// It is read at start and again whenever it changes (write it to a temporary file and move it into place):
+// {
+//   "exitCode": 3,                        optional: the connector exits with this code (e.g. to test a crash)
+//   "devices": [ {
+//     "id": "T1", "name": "Headset", "serialNumber": "SN1", "vid": 2830, "pid": 1234,
+//     "connection": "usb",                usb (default) | bluetooth-classic | bluetooth-le
+//     "gnp": true, "callControl": false,  the device features in the attach event
+//     "descriptor": [ { "usagePage": 8, "usage": 23, "reportType": "output" } ],   HID items of the attach event
+//     "values": { "08 02 03": "06 31 2E 30 2E 30 00" },   stored GNP values: "address command subcommand" -> bytes, hex
+//     "events": [ "08 02 03" ],           stored values sent as an EVENT packet when they change
+//     "child": { "name": "Headset", "serialNumber": "SN2", "pid": 1235, "values": { "04 02 03": "..." }, "events": [] }
+//   } ]
+// }
+// At start it sends ready, one attach per device, then device-scan-complete. A device added to or removed from the
+// file is attached or detached. A GNP READ is answered with the stored bytes, a WRITE stores them and is ACKed,
+// anything else is NACKed (UNKNOWN_SUB_CMD). A child is a headset behind the device (a dongle), at address 04: it
+// answers IDENT NAME, ID and PID from its name, serial number and pid, and its own values; the dongle answers the
+// computer's DEVICE.ATTACH_EVENT with an ATTACH_EVENT when it has a child, and reports a child added to or removed from
+// the file with ATTACH_EVENT or DETACH_EVENT.
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using RennoRo.Sdk.DeviceConnector.Protocol;
+using RennoRo.Sdk.DeviceConnector.Protocol.Actions;
+using RennoRo.Sdk.DeviceConnector.Protocol.Events;
+using RennoRo.Sdk.DeviceConnector.Protocol.Events.CallControl;
+using RennoRo.Sdk.LanvaRen;
+using RennoRo.Sdk.LanvaRen.DataTypes;
+
+var connector = new StandInConnector(Environment.GetEnvironmentVariable("FENLARIO_DEVICES_FILE"));
+return await connector.Run();
+
+sealed class StandInConnector(string? path)
+{
+	const byte ChildAddress = 4;
+	static readonly JsonSerializerOptions FileOptions = new(JsonSerializerDefaults.Web)
+	{
+		Converters = { new JsonStringEnumConverter(JsonNamingPolicy.KebabCaseLower) }
+	};
+
+	readonly StreamDeviceConnectorEndPort port = new();
+	readonly object stateLock = new();
+	readonly Dictionary<string, LiveDevice> devices = new();
+	DateTime fileStamp;
+
+	public async Task<int> Run()
+	{
+		var file = ReadFile() ?? new DevicesFile();
+		await Send(new EventReady { Version = "1.0.0", Features = new ProtocolFeatureRegistry { Gnp = new GnpFeatureConfiguration() } });
+		await Apply(file);
+		await Send(new EventDeviceScanComplete());
+		_ = Task.Run(WatchFile);
+
+		while (true)
+		{
+			ActionBase action;
+			try
+			{
+				action = await port.Read();
+			}
+			catch (OtherEndClosedStreamException)
+			{
+				return 0;
+			}
+
+			if (action is ActionGnpOutput { CommandData: not null } output) await Answer(output.TransportId!, Packet.Read(output.CommandData));
+			else Console.Error.WriteLine($"stand-in connector: {action.Action}");
+		}
+	}
+
+	DevicesFile? ReadFile()
+	{
+		if (path is null || !File.Exists(path)) return null;
+		try
+		{
+			var stamp = File.GetLastWriteTimeUtc(path);
+			var file = JsonSerializer.Deserialize<DevicesFile>(File.ReadAllText(path), FileOptions);
+			fileStamp = stamp;
+			return file;
+		}
+		catch (Exception e) when (e is IOException or JsonException)
+		{
+			Console.Error.WriteLine($"stand-in connector: cannot read {path}: {e.Message}");
+			return null;
+		}
+	}
+
+	async Task WatchFile()
+	{
+		while (true)
+		{
+			await Task.Delay(100);
+			if (path is null || !File.Exists(path) || File.GetLastWriteTimeUtc(path) == fileStamp) continue;
+			if (ReadFile() is { } file) await Apply(file);
+		}
+	}
+
+	/// <summary>Attaches new devices, detaches removed ones, and reports changed children and event values.</summary>
+	async Task Apply(DevicesFile file)
+	{
+		if (file.ExitCode is { } exitCode) Environment.Exit(exitCode);
+
+		var messages = new List<EventBase>();
+		var packets = new List<(string, Packet)>();
+		lock (stateLock)
+		{
+			foreach (var gone in devices.Keys.Except(file.Devices.Select(d => d.Id)).ToList())
+			{
+				messages.Add(new EventDetach { Id = gone, SerialNumber = devices[gone].Spec.SerialNumber });
+				devices.Remove(gone);
+			}
+
+			foreach (var spec in file.Devices)
+			{
+				if (!devices.TryGetValue(spec.Id, out var device))
+				{
+					devices[spec.Id] = new LiveDevice(spec);
+					messages.Add(Attach(spec));
+					continue;
+				}
+
+				if ((device.Spec.Child is null) != (spec.Child is null))
+					packets.Add((spec.Id, DeviceEvent(Address.Base, spec.Child is null ? DeviceSubcommand.DetachEvent : DeviceSubcommand.AttachEvent, [])));
+				packets.AddRange(device.Update(spec).Select(packet => (spec.Id, packet)));
+			}
+		}
+
+		foreach (var message in messages) await Send(message);
+		foreach (var (id, packet) in packets) await SendPacket(id, packet);
+	}
+
+	static EventAttach Attach(DeviceSpec spec) => new()
+	{
+		TransportId  = spec.Id,
+		SerialNumber = spec.SerialNumber,
+		Vid          = spec.Vid,
+		Pid          = spec.Pid,
+		Name         = spec.Name,
+		Descriptor   = spec.Descriptor,
+		Connection   = new Connection { Type = spec.Connection },
+		Features     = new DeviceFeatureRegistry
+		{
+			Gnp         = spec.Gnp ? new GnpFeatureConfiguration() : null,
+			CallControl = spec.CallControl ? new CallControlFeatureConfiguration() : null
+		}
+	};
+
+	async Task Answer(string transportId, Packet request)
+	{
+		Packet? answer;
+		List<Packet> events = [];
+		lock (stateLock)
+		{
+			if (!devices.TryGetValue(transportId, out var device)) return;
+			var key = Key(request.Destination, request.Subcommand);
+			answer = request.Type switch
+			{
+				PacketType.Read => device.Read(key) is { } value ? request.CreateReply(new Raw(value)) : Nack(request),
+				PacketType.Write => Write(device, key, request, events),
+				PacketType.Event when request.Subcommand == DeviceSubcommand.AttachEvent && device.Spec.Child is not null
+					=> DeviceEvent(Address.Base, DeviceSubcommand.AttachEvent, []),
+				_ => null
+			};
+		}
+
+		if (answer is not null) await SendPacket(transportId, answer);
+		foreach (var packet in events) await SendPacket(transportId, packet);
+	}
+
+	static Packet Write(LiveDevice device, string key, Packet request, List<Packet> events)
+	{
+		events.AddRange(device.Write(key, request.Data.GetBytes()));
+		return request.Ack();
+	}
+
+	static Packet Nack(Packet request) => request.Nack(NackSubcommand.UnknownSubCmd);
+
+	static Packet DeviceEvent(Address source, Subcommand subcommand, byte[] data)
+		=> new(Address.Pc, source, PacketId.EventId, PacketType.Event, subcommand, new Raw(data));
+
+	static string Key(Address address, Subcommand subcommand) => $"{address.Id:X2} {subcommand.Command.Id:X2} {subcommand.Id:X2}";
+
+	Task SendPacket(string transportId, Packet packet) => Send(new EventGnpInput { TransportId = transportId, CommandData = packet.GetBytes() });
+
+	Task Send(EventBase message) => port.Write(message);
+
+	/// <summary>A device's stored values: those of the file, overridden by the SDK's writes until the file changes them.</summary>
+	sealed class LiveDevice
+	{
+		readonly Dictionary<string, byte[]> written = new();
+		Dictionary<string, byte[]> fileValues;
+
+		public LiveDevice(DeviceSpec spec)
+		{
+			Spec = spec;
+			fileValues = FileValues(spec);
+		}
+
+		public DeviceSpec Spec { get; private set; }
+
+		public byte[]? Read(string key) => written.TryGetValue(key, out var value) || fileValues.TryGetValue(key, out value) ? value : null;
+
+		public IEnumerable<Packet> Write(string key, byte[] value)
+		{
+			var before = Read(key);
+			written[key] = value;
+			return EventsFor([key], key => before);
+		}
+
+		public List<Packet> Update(DeviceSpec spec)
+		{
+			var keys = EventKeys(spec);
+			var before = keys.ToDictionary(key => key, Read);
+			var newValues = FileValues(spec);
+			foreach (var key in newValues.Keys.Union(fileValues.Keys))
+				if (!(newValues.TryGetValue(key, out var a) && fileValues.TryGetValue(key, out var b) && a.SequenceEqual(b)))
+					written.Remove(key);
+			fileValues = newValues;
+			Spec = spec;
+			return EventsFor(keys, key => before[key]).ToList();
+		}
+
+		IEnumerable<Packet> EventsFor(IEnumerable<string> keys, Func<string, byte[]?> before)
+		{
+			var eventKeys = EventKeys(Spec);
+			foreach (var key in keys.Where(eventKeys.Contains))
+			{
+				if (Read(key) is not { } value || before(key) is { } old && old.SequenceEqual(value)) continue;
+				var bytes = Convert.FromHexString(key.Replace(" ", ""));
+				yield return DeviceEvent(Address.Get(bytes[0]), Subcommand.Get(bytes[1], bytes[2]), value);
+			}
+		}
+
+		static HashSet<string> EventKeys(DeviceSpec spec)
+			=> spec.Events.Concat(spec.Child?.Events ?? []).Select(Normalize).ToHashSet();
+
+		static Dictionary<string, byte[]> FileValues(DeviceSpec spec)
+		{
+			var values = spec.Values.ToDictionary(v => Normalize(v.Key), v => Hex(v.Value));
+			if (spec.Child is { } child)
+			{
+				var address = Address.Get(ChildAddress);
+				values[Key(address, IdentSubcommand.DeviceName)] = new Utf8String(child.Name).GetBytes();
+				values[Key(address, IdentSubcommand.SerialNumber)] = new Utf8String(child.SerialNumber).GetBytes();
+				values[Key(address, IdentSubcommand.Pid)] = [(byte)(child.Pid >> 8), (byte)child.Pid];
+				foreach (var (key, value) in child.Values) values[Normalize(key)] = Hex(value);
+			}
+
+			return values;
+		}
+
+		static string Normalize(string key) => string.Join(" ", Convert.FromHexString(key.Replace(" ", "")).Select(b => b.ToString("X2")));
+
+		static byte[] Hex(string value) => Convert.FromHexString(value.Replace(" ", ""));
+	}
+}
+
+sealed class DevicesFile
+{
+	public int? ExitCode { get; set; }
+	public List<DeviceSpec> Devices { get; set; } = [];
+}
+
+class ChildSpec
+{
+	public string Name { get; set; } = "";
+	public string SerialNumber { get; set; } = "";
+	public int Pid { get; set; }
+	public Dictionary<string, string> Values { get; set; } = new();
+	public List<string> Events { get; set; } = [];
+}
+
+sealed class DeviceSpec : ChildSpec
+{
+	public string Id { get; set; } = "";
+	public int Vid { get; set; }
+	public ConnectionType Connection { get; set; }
+	public bool Gnp { get; set; }
+	public bool CallControl { get; set; }
+	public List<HidUsage> Descriptor { get; set; } = [];
+	public ChildSpec? Child { get; set; }
+}
