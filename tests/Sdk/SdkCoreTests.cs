@@ -27,7 +27,10 @@ public sealed class SdkFixture : IDisposable
 		File = new StandInDevices(Devices);
 		Api = StartSdk();
 		Api.InitialScanComplete.FirstAsync().Timeout(TimeSpan.FromSeconds(30)).Wait();
+		DevicesAtScanComplete = Api.CurrentDevices;
 	}
+
+	public List<IDevice> DevicesAtScanComplete { get; }
 
 	internal StandInDevices File { get; }
 	public IApi Api { get; }
@@ -49,11 +52,21 @@ public class SdkCoreTests(SdkFixture sdk) : IClassFixture<SdkFixture>
 	[Fact]
 	public void DevicesAttachedAtStartAreListedWithNameSerialAndPid()
 	{
-		var devices = sdk.Api.CurrentDevices;
+		var devices = sdk.DevicesAtScanComplete;
 
 		Assert.Equal(["BS1", "CH1", "DG1", "DG2", "HS1", "NG1", "SP1"], devices.Select(d => d.SerialNumber).Order());
 		Assert.Equal(("Device HS1", 0x0100, StandInDevices.Vid), (Device("HS1").Name, Device("HS1").ProductId, Device("HS1").VendorId));
 		Assert.Equal(("Device SP1", 0x0200), (Device("SP1").Name, Device("SP1").ProductId));
+	}
+
+	[Fact]
+	public async Task ConnectorVersionAndErrorOutputReachTheCaller()
+	{
+		Assert.Equal("1.0.0", (await sdk.Api.GetDeviceConnectorVersion()).ToString());
+		Assert.Equal(typeof(IApi).Assembly.GetName().Version!.ToString(3), sdk.Api.GetSdkVersion().ToString());
+		// The stand-in names on its error output the actions it does not handle, such as use-gnp.
+		var logged = await sdk.Api.LogEvents.FirstAsync(e => e.Message?.Contains("use-gnp") == true).Timeout(Patience);
+		Assert.Equal(StackLayer.NativeConsole, logged.Layer);
 	}
 
 	[Fact]

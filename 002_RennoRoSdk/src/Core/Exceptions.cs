@@ -7,7 +7,7 @@ namespace RennoRo.Sdk.Core
 	[Serializable]
 	public class SdkUsageException : FenlarioException
 	{
-		public SdkUsageException(string message) : base(message, null, ErrorType.SdkUsageError)
+		public SdkUsageException(string message) : base(message, null!, ErrorType.SdkUsageError)
 		{
 		}
 	}
@@ -16,7 +16,7 @@ namespace RennoRo.Sdk.Core
 	[Serializable]
 	public class UnexpectedException : FenlarioException
 	{
-		public UnexpectedException(string message) : base(message, null, ErrorType.UnexpectedError)
+		public UnexpectedException(string message) : base(message, null!, ErrorType.UnexpectedError)
 		{
 		}
 	}
@@ -29,7 +29,7 @@ namespace RennoRo.Sdk.Core
 		{
 		}
 
-		public InitException(string message, Exception? innerException) : base(message, innerException, ErrorType.InitError)
+		public InitException(string message, Exception? innerException) : base(message, innerException!, ErrorType.InitError)
 		{
 		}
 	}
@@ -38,7 +38,7 @@ namespace RennoRo.Sdk.Core
 	[Serializable]
 	public class FeatureNotSupportedException : FenlarioException
 	{
-		public FeatureNotSupportedException(string message) : base(message, null, ErrorType.FeatureNotSupported)
+		public FeatureNotSupportedException(string message) : base(message, null!, ErrorType.FeatureNotSupported)
 		{
 		}
 	}
