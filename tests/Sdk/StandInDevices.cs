@@ -15,11 +15,13 @@ public class DeviceConnectorCollection
 internal sealed class StandInDevices : IDisposable
 {
 	public const int Vid = 0x0B0E;
+	private const string Variable = "FENLARIO_DEVICES_FILE";
+	private readonly string? previousPath = Environment.GetEnvironmentVariable(Variable);
 
 	public StandInDevices(params object[] devices)
 	{
 		Write(devices);
-		Environment.SetEnvironmentVariable("FENLARIO_DEVICES_FILE", Path);
+		Environment.SetEnvironmentVariable(Variable, Path);
 	}
 
 	public string Path { get; } = System.IO.Path.GetTempFileName();
@@ -54,5 +56,9 @@ internal sealed class StandInDevices : IDisposable
 
 	public static string Text(string text) => Convert.ToHexString(new Utf8String(text).GetBytes());
 
-	public void Dispose() => File.Delete(Path);
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable(Variable, previousPath);
+		File.Delete(Path);
+	}
 }
