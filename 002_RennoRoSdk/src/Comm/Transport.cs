@@ -84,11 +84,18 @@ namespace RennoRo.Sdk.Comm
 		private async Task ReadErrors(IDeviceConnectorProcess deviceConnector)
 		{
 			// An empty string is a blank line or the end of the stream; the loop ends with the read loop.
-			while (!stop.IsCancellationRequested)
+			try
 			{
-				var line = await deviceConnector.ReadErrorAsync();
-				if (line.Length > 0) logger.Write(line, LogLevel.Info, StackLayer.NativeConsole);
-				else await Task.Delay(100);
+				while (!stop.IsCancellationRequested)
+				{
+					var line = await deviceConnector.ReadErrorAsync();
+					if (line.Length > 0) logger.Write(line, LogLevel.Info, StackLayer.NativeConsole);
+					else await Task.Delay(100);
+				}
+			}
+			catch (Exception) when (stop.IsCancellationRequested)
+			{
+				// The connector's streams are closed.
 			}
 		}
 
