@@ -10,6 +10,7 @@
 //     "id": "T1", "name": "Headset", "serialNumber": "SN1", "vid": 2830, "pid": 1234,
 //     "connection": "usb",                usb (default) | bluetooth-classic | bluetooth-le
 //     "gnp": true, "callControl": false,  the device features in the attach event
+//     "presses": [ "accept", "mute" ],    buttons pressed on the device, in order (see Calls below)
 //     "descriptor": [ { "usagePage": 8, "usage": 23, "reportType": "output" } ],   HID items of the attach event
 //     "values": { "08 02 03": "06 31 2E 30 2E 30 00" },   stored GNP values: "address command subcommand" -> bytes, hex
 //     "events": [ "08 02 03" ],           stored values sent as an EVENT packet when they change
@@ -22,10 +23,15 @@
 // answers IDENT NAME, ID and PID from its name, serial number and pid, and its own values; the dongle answers the
 // computer's DEVICE.ATTACH_EVENT with an ATTACH_EVENT when it has a child, and reports a child added to or removed from
 // the file with ATTACH_EVENT or DETACH_EVENT.
+// Call control: each call-control action (and request-call-lock, hid-output) is logged back as a log event
+// "received ACTION DETAILS". The call lock is always granted. A ring (signal-incoming-call) is answered with
+// call-accepted after the SDK's accept, or with call-rejected when its ringTimeoutMs passes; an off-hook LED output is
+// echoed as the hook switch input.
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using RennoRo.Sdk.DeviceConnector.Protocol;
 using RennoRo.Sdk.DeviceConnector.Protocol.Actions;
+using RennoRo.Sdk.DeviceConnector.Protocol.Actions.CallControl;
 using RennoRo.Sdk.DeviceConnector.Protocol.Events;
 using RennoRo.Sdk.DeviceConnector.Protocol.Events.CallControl;
 using RennoRo.Sdk.LanvaRen;
@@ -68,7 +74,7 @@ sealed class StandInConnector(string? path)
 			}
 
 			if (action is ActionGnpOutput { CommandData: not null } output) await Answer(output.TransportId!, Packet.Read(output.CommandData));
-			else Console.Error.WriteLine($"stand-in connector: {action.Action}");
+			else if (!await AnswerCallControl(action)) Console.Error.WriteLine($"stand-in connector: {action.Action}");
 		}
 	}
 
@@ -118,19 +124,66 @@ sealed class StandInConnector(string? path)
 			{
 				if (!devices.TryGetValue(spec.Id, out var device))
 				{
-					devices[spec.Id] = new LiveDevice(spec);
+					devices[spec.Id] = device = new LiveDevice(spec);
 					messages.Add(Attach(spec));
+					messages.AddRange(device.Calls.Press(spec, spec.Presses));
 					continue;
 				}
 
 				if ((device.Spec.Child is null) != (spec.Child is null))
 					packets.Add((spec.Id, DeviceEvent(Address.Base, spec.Child is null ? DeviceSubcommand.DetachEvent : DeviceSubcommand.AttachEvent, [])));
 				packets.AddRange(device.Update(spec).Select(packet => (spec.Id, packet)));
+				messages.AddRange(device.Calls.Press(spec, spec.Presses));
 			}
 		}
 
 		foreach (var message in messages) await Send(message);
 		foreach (var (id, packet) in packets) await SendPacket(id, packet);
+	}
+
+	/// <summary>Logs a call-control action back to the SDK as a log event ("received ACTION DETAILS"), and answers it.</summary>
+	async Task<bool> AnswerCallControl(ActionBase action)
+	{
+		var (id, details) = action switch
+		{
+			ActionRequestCallLock a => (a.TransportId, ""),
+			ActionReleaseCallLock a => (a.TransportId, ""),
+			ActionHidOutput a => (a.Id, $"{a.UsagePage:X2} {a.Usage:X2} {a.Value.FirstOrDefault()}"),
+			StartCallAction a => (a.TransportId, a.CallId),
+			EndCallAction a => (a.TransportId, a.CallId),
+			HoldAction a => (a.TransportId, a.CallId),
+			ResumeAction a => (a.TransportId, a.CallId),
+			SignalIncomingCallAction a => (a.TransportId, a.CallId),
+			AcceptIncomingCallAction a => (a.TransportId, a.CallId),
+			RejectIncomingCallAction a => (a.TransportId, a.CallId),
+			MuteAction a => (a.TransportId, ""),
+			UnmuteAction a => (a.TransportId, ""),
+			_ => (null, null)
+		};
+		if (id is null) return false;
+
+		List<EventBase> answers = [new EventLog { Message = $"received {action.Action} {details}".TrimEnd(), Level = "info" }];
+		lock (stateLock)
+		{
+			if (devices.TryGetValue(id, out var device)) answers.AddRange(device.Calls.Answer(device.Spec, action));
+		}
+
+		foreach (var answer in answers) await Send(answer);
+		if (action is SignalIncomingCallAction { RingTimeoutMs: > 0 } ring) _ = RingTimeout(id, ring.CallId!, ring.RingTimeoutMs);
+		return true;
+	}
+
+	/// <summary>A ring that nobody answers in time is rejected by the device.</summary>
+	async Task RingTimeout(string id, string callId, int timeoutMs)
+	{
+		await Task.Delay(timeoutMs);
+		List<EventBase> rejected;
+		lock (stateLock)
+		{
+			rejected = devices.TryGetValue(id, out var device) ? device.Calls.TimeOut(callId) : [];
+		}
+
+		foreach (var message in rejected) await Send(message);
 	}
 
 	static EventAttach Attach(DeviceSpec spec) => new()
@@ -191,6 +244,7 @@ sealed class StandInConnector(string? path)
 	/// <summary>A device's stored values: those of the file, overridden by the SDK's writes until the file changes them.</summary>
 	sealed class LiveDevice
 	{
+
 		readonly Dictionary<string, byte[]> written = new();
 		Dictionary<string, byte[]> fileValues;
 
@@ -198,9 +252,12 @@ sealed class StandInConnector(string? path)
 		{
 			Spec = spec;
 			fileValues = FileValues(spec);
+			Calls = new Calls(spec.Id);
 		}
 
 		public DeviceSpec Spec { get; private set; }
+
+		public Calls Calls { get; }
 
 		public byte[]? Read(string key) => written.TryGetValue(key, out var value) || fileValues.TryGetValue(key, out value) ? value : null;
 
@@ -259,6 +316,127 @@ sealed class StandInConnector(string? path)
 	}
 }
 
+/// <summary>
+/// Call control of a device: its calls as the SDK started, held, ended or accepted them, its ring, and the buttons that
+/// the file presses ("presses": accept, reject, end, mute, hold, resume, in order; each press counts once). A device with
+/// the callControl feature answers in call-control events, any other in HID input on the telephony page. A press that
+/// has nothing to act on (accept or reject with no ring, end or hold with no call...) waits until it has.
+/// </summary>
+sealed class Calls(string id)
+{
+	const int LedPage = 0x08, OffHookLed = 0x17, RingLed = 0x18;
+	const int TelephonyPage = 0x0B, HookSwitch = 0x20, Flash = 0x21, Drop = 0x26, PhoneMute = 0x2F, Ringer = 0x9E;
+
+	readonly List<string> calls = [];
+	readonly HashSet<string> held = [];
+	readonly Queue<string> presses = new();
+	int pressesRead;
+	string? ringing;
+	bool muted;
+
+	string? Active => calls.LastOrDefault(call => !held.Contains(call));
+
+	/// <summary>Takes the presses that are new in the file (if given), and applies those that can be.</summary>
+	public List<EventBase> Press(DeviceSpec spec, List<string>? filePresses = null)
+	{
+		foreach (var press in filePresses?.Skip(pressesRead) ?? []) presses.Enqueue(press);
+		pressesRead = filePresses?.Count ?? pressesRead;
+		var events = new List<EventBase>();
+		while (presses.TryPeek(out var press) && (spec.CallControl ? PressNative(press) : PressHid(press)) is { } pressed)
+		{
+			presses.Dequeue();
+			events.AddRange(pressed);
+		}
+
+		return events;
+	}
+
+	public List<EventBase> Answer(DeviceSpec spec, ActionBase action)
+	{
+		List<EventBase> answers = [];
+		switch (action)
+		{
+			case ActionRequestCallLock:
+				answers.Add(new EventResponseCallLock { TransportId = id, Acquired = true });
+				break;
+			case ActionHidOutput { UsagePage: LedPage, Usage: OffHookLed } output:
+				answers.Add(HidInput(HookSwitch, output.Value.FirstOrDefault()));
+				break;
+			case ActionHidOutput { UsagePage: LedPage, Usage: RingLed } or ActionHidOutput { UsagePage: TelephonyPage, Usage: Ringer }:
+				ringing = ((ActionHidOutput)action).Value.FirstOrDefault() != 0 ? "ring" : null;
+				break;
+			case StartCallAction start:
+				calls.Add(start.CallId!);
+				break;
+			case EndCallAction end:
+				calls.Remove(end.CallId!);
+				held.Remove(end.CallId!);
+				break;
+			case HoldAction hold:
+				held.Add(hold.CallId!);
+				break;
+			case ResumeAction resume:
+				held.Remove(resume.CallId!);
+				break;
+			case SignalIncomingCallAction signal:
+				ringing = signal.CallId;
+				break;
+			case AcceptIncomingCallAction accept when accept.CallId == ringing:
+				answers.AddRange(Accept());
+				break;
+			case RejectIncomingCallAction reject when reject.CallId == ringing:
+				ringing = null;
+				break;
+			case MuteAction or UnmuteAction:
+				muted = action is MuteAction;
+				break;
+		}
+
+		answers.AddRange(Press(spec));
+		return answers;
+	}
+
+	public List<EventBase> TimeOut(string callId) => ringing == callId ? Reject() : [];
+
+	List<EventBase> Accept()
+	{
+		var call = ringing!;
+		ringing = null;
+		calls.Add(call);
+		return [new CallAcceptedEvent { TransportId = id, CallId = call }];
+	}
+
+	List<EventBase> Reject()
+	{
+		var call = ringing!;
+		ringing = null;
+		return [new CallRejectedEvent { TransportId = id, CallId = call }];
+	}
+
+	List<EventBase>? PressNative(string button) => button switch
+	{
+		"accept" when ringing is not null => Accept(),
+		"reject" when ringing is not null => Reject(),
+		"end" when Active is { } call => [new EndCallRequestedEvent { TransportId = id, CallId = call }],
+		"hold" when Active is { } call => [new HoldRequestedEvent { TransportId = id, CallId = call }],
+		"resume" when calls.FirstOrDefault(held.Contains) is { } call => [new ResumeRequestedEvent { TransportId = id, CallId = call }],
+		"mute" => [new MuteEvent { TransportId = id, IsMuted = muted = !muted }],
+		_ => null
+	};
+
+	List<EventBase>? PressHid(string button) => button switch
+	{
+		"accept" when ringing is not null => [HidInput(HookSwitch, 1)],
+		"reject" when ringing is not null => [HidInput(Drop, 1)],
+		"end" => [HidInput(HookSwitch, 0)],
+		"mute" => [HidInput(PhoneMute, 1)],
+		"hold" or "resume" => [HidInput(Flash, 1)],
+		_ => null
+	};
+
+	EventHidInput HidInput(int usage, byte value) => new() { Id = id, UsagePage = TelephonyPage, Usage = usage, Value = [value] };
+}
+
 sealed class DevicesFile
 {
 	public int? ExitCode { get; set; }
@@ -281,6 +459,7 @@ sealed class DeviceSpec : ChildSpec
 	public ConnectionType Connection { get; set; }
 	public bool Gnp { get; set; }
 	public bool CallControl { get; set; }
+	public List<string> Presses { get; set; } = [];
 	public List<HidUsage> Descriptor { get; set; } = [];
 	public ChildSpec? Child { get; set; }
 }

@@ -12,6 +12,7 @@ namespace RennoRo.Sdk.Core
 	{
 		ILogger Logger { get; }
 		Comm.ITransport Transport { get; }
+		IObservable<DeviceConnector.Protocol.Events.EventReady> ReadyEvents { get; }
 		Task Start();
 	}
 

@@ -29,6 +29,6 @@ internal interface ICallState : IDisposable
     /// </summary>
     void TransitionTo(Func<InternalState, InternalState> stateChange);
     void ClearIgnoredSignals();
-    void AlwaysIgnore(SignalType[] signalTypes);
+    void AlwaysIgnore(params SignalType[] signalTypes);
     bool ShouldIgnore(ICallControlSignal signal);
 }

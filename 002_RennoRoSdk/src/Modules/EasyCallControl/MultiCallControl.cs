@@ -17,6 +17,21 @@ internal partial class MultiCallControl : EasyCallControlBase, IMultiCallControl
     public IObservable<HoldState> HoldState   { get; }
     public IObservable<Unit>       SwapRequest  { get; }
 
+    public MultiCallControl(
+        IConnection                     connection,
+        IObservable<Unit>                onDisconnect,
+        IObservable<ICallControlSignal> deviceSignals,
+        CallStateController             callStateController,
+        ICallState                      callState,
+        ILogger                         logger)
+        : base(connection, onDisconnect, deviceSignals, callStateController, callState, logger)
+    {
+        this.callStateController = callStateController;
+        OngoingCalls             = callState.OngoingCalls;
+        HoldState                = callState.HoldState;
+        SwapRequest              = callState.SwapEvents;
+    }
+
     /// <summary>
     /// Unlike SingleCallControl.StartCall, no limit on the number of calls is checked here.
     /// </summary>

@@ -118,7 +118,7 @@ internal class IncomingCallHandler
             await hookHandler.EndCall(source);
             await hookHandler.StartCall(source);
         }
-        else if (behavior == AcceptIncomingCallBehavior.PutCurrentOnHold)
+        else if (behavior == AcceptIncomingCallBehavior.HoldCurrent)
         {
             await hookHandler.StartCall(source);
         }

@@ -33,9 +33,9 @@ internal class MuteHandler
     /// </summary>
     public Task QueueToggleMute(SignalSource source)
     {
-        var muteState = callState.CurrentState.MuteState == MuteState.NotMuted
+        var muteState = callState.CurrentState.MuteState == MuteState.Unmuted
             ? MuteState.Muted
-            : MuteState.NotMuted;
+            : MuteState.Unmuted;
 
         return QueueSetMute(muteState, source);
     }

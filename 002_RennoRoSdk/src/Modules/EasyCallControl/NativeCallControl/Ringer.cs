@@ -56,7 +56,7 @@ internal sealed class Ringer(
         {
             IncomingCall = response.Accepted
                 ? IncomingCallState.Accepted
-                : IncomingCallState.Idle
+                : IncomingCallState.NoIncoming
         });
         return response;
     }

@@ -8,7 +8,7 @@ namespace RennoRo.Sdk.Modules.EasyCallControl.NativeCallControl.MultiCallStates;
 /// One entry for each call in the multi-call registry; it forwards actions to the current state of
 /// that call.
 /// </summary>
-internal sealed class PhoneCallContext : IPhoneCallContext
+internal sealed class PhoneCallContext : IPhoneCallContext, IMultiPhoneCall
 {
     private readonly ILogger logger;
     private readonly IEasyCallControlChannel callControlChannel;
