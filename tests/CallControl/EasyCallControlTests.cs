@@ -90,20 +90,23 @@ public class EasyCallControlTests(CallControlFixture sdk) : IClassFixture<CallCo
 		sdk.ClearReceived();
 
 		await calls.StartCall();
+		await calls.Mute();
 		await calls.StartCall();
-		Assert.Equal(2, await calls.OngoingCalls.FirstAsync());
-		var received = await sdk.Received(5);
-		Assert.Equal(["start-call", "unmute", "hold", "start-call", "unmute"], received.Select(Name));
-		Assert.Equal(CallId(received[0]), CallId(received[2]));
+		Assert.Equal((2, MuteState.Unmuted), (await calls.OngoingCalls.FirstAsync(), await calls.MuteState.FirstAsync()));
+		var received = await sdk.Received(6);
+		Assert.Equal(["start-call", "unmute", "mute", "hold", "start-call", "unmute"], received.Select(Name));
+		Assert.Equal(CallId(received[0]), CallId(received[3]));
 
 		await calls.Hold();
 		Assert.Equal(HoldState.OnHold, await calls.HoldState.FirstAsync());
 		await calls.Resume();
 		Assert.Equal(HoldState.NotOnHold, await calls.HoldState.FirstAsync());
+		await calls.EndCall();
+		Assert.Equal((1, HoldState.OnHold), (await calls.OngoingCalls.FirstAsync(), await calls.HoldState.FirstAsync()));
 
 		await calls.EndAll();
 		Assert.Equal(0, await calls.OngoingCalls.FirstAsync());
-		Assert.Equal(["hold", "resume", "end-call", "end-call"], (await sdk.Received(9)).Skip(5).Select(Name));
+		Assert.Equal(["hold", "resume", "end-call", "end-call"], (await sdk.Received(10)).Skip(6).Select(Name));
 		await calls.Teardown();
 	}
 

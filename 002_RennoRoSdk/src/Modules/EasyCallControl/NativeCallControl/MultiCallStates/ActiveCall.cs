@@ -58,6 +58,8 @@ internal class ActiveCall : PhoneCall
     {
         CallControlChannel.EndCall(CallId);
         OnCallEnded();
+        // The calls that remain are on hold.
+        if (CallState.CurrentState.OngoingCalls > 0) CallState.TransitionTo(s => s with {HoldState = HoldState.OnHold});
     }
 
     private void OnMuteStateChanged(MuteEvent muteEvent)

@@ -122,14 +122,14 @@ internal abstract class PhoneCall : IMultiPhoneCall
         var idleState = newCallContext.SetStateToActiveCall();
 
         CallControlChannel.StartCall(idleState.CallId);
-        // Unmutes on every new call, but MuteState is not set here, unlike in the single-call
-        // path.
+        // Unmutes on every new call, as the single-call path does.
         CallControlChannel.Unmute();
 
         CallState.TransitionTo(s => s with
         {
             OngoingCalls = s.OngoingCalls + 1,
-            HoldState = HoldState.NotOnHold
+            HoldState = HoldState.NotOnHold,
+            MuteState = MuteState.Unmuted
         });
 
         return idleState.CallId;
