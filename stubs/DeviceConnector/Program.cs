@@ -244,7 +244,6 @@ sealed class StandInConnector(string? path)
 	/// <summary>A device's stored values: those of the file, overridden by the SDK's writes until the file changes them.</summary>
 	sealed class LiveDevice
 	{
-
 		readonly Dictionary<string, byte[]> written = new();
 		Dictionary<string, byte[]> fileValues;
 
@@ -319,8 +318,9 @@ sealed class StandInConnector(string? path)
 /// <summary>
 /// Call control of a device: its calls as the SDK started, held, ended or accepted them, its ring, and the buttons that
 /// the file presses ("presses": accept, reject, end, mute, hold, resume, in order; each press counts once). A device with
-/// the callControl feature answers in call-control events, any other in HID input on the telephony page. A press that
-/// has nothing to act on (accept or reject with no ring, end or hold with no call...) waits until it has.
+/// the callControl feature answers in call-control events, any other in HID input on the telephony page (accept: hook
+/// switch on, end: hook switch off, reject: drop, mute: phone mute, hold and resume: flash). A press that has nothing to
+/// act on (accept or reject with no ring, end or hold with no call...) waits until it has.
 /// </summary>
 sealed class Calls(string id)
 {

@@ -28,7 +28,8 @@ internal class HookHandler
     }
 
     /// <summary>
-    /// A new call goes off hook, unmuted; a call that was active before it counts as held.
+    /// A new call goes off hook, unmuted and not on hold; a call that was active before it waits
+    /// behind it.
     /// </summary>
     public async Task StartCall(SignalSource source)
     {
@@ -50,8 +51,8 @@ internal class HookHandler
     }
 
     /// <summary>
-    /// Ends the current call. The device goes on hook with the last call, and the calls that
-    /// remain are on hold.
+    /// Ends the current call. The device goes on hook with the last call; while calls remain it
+    /// stays off hook, and its hold state is left as the softphone set it.
     /// </summary>
     public async Task EndCall(SignalSource source)
     {
@@ -63,7 +64,7 @@ internal class HookHandler
 
         if (current.OngoingCalls > 1)
         {
-            callState.TransitionTo(s => s with { OngoingCalls = s.OngoingCalls - 1, HoldState = HoldState.OnHold });
+            callState.TransitionTo(s => s with { OngoingCalls = s.OngoingCalls - 1 });
             return;
         }
 
