@@ -63,9 +63,8 @@ public sealed class CallControlFixture : IDisposable
 		},
 		new
 		{
-			id = "CC2", name = "Headset CC2", serialNumber = "CC2", vid = StandInDevices.Vid, pid = 0x0701, gnp = true,
-			connection = "bluetooth-classic", descriptor = Leds, presses = presses["CC2"],
-			values = new Dictionary<string, string> { ["08 02 02"] = "0002", ["08 02 03"] = StandInDevices.Text("1.0.0") }
+			id = "CC2", name = "Headset CC2", serialNumber = "CC2", vid = StandInDevices.Vid, pid = 0x0701,
+			connection = "bluetooth-classic", descriptor = Leds, presses = presses["CC2"]
 		}
 	];
 

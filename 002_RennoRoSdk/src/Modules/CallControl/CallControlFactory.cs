@@ -3,6 +3,7 @@ using RennoRo.Sdk.Comm;
 using RennoRo.Sdk.Comm.Hid;
 using RennoRo.Sdk.Core;
 using RennoRo.Sdk.Core.Types;
+using RennoRo.Sdk.GNP;
 using RennoRo.Sdk.Modules.CallControl.CallLock;
 using RennoRo.Sdk.Modules.CallControl.DeviceInit;
 using RennoRo.Sdk.Modules.EasyCallControl;
@@ -53,8 +54,8 @@ public class CallControlFactory : ICallControlFactory
         // The default telephony feature is set here only when FenlarioDirect is not detected.
         if (!fenlarioDirectDetected)
         {
-            // A default GNP channel is expected on any device that reaches this point.
-            var gnpChannel = device.GetDefaultGnpChannel()!;
+            // A device without GNP (HID only) has no default GNP channel; the selector then gets null.
+            var gnpChannel = device.CurrentConnections.SelectChannel<IDefaultGnpChannel>().FirstOrDefault();
             await TelephonyUsagePageSelector.SetDefaultTelephonyFeature(hidChannel, gnpChannel);
         }
 
