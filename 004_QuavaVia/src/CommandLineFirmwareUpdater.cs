@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.Json;
-using FirmwareUpdateTool;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Threading;

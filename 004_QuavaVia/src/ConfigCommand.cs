@@ -1,6 +1,5 @@
 using System.CommandLine;
 using RennoRo.Sdk.Core.Types;
-using RennoRo.Sdk.Processes;
 using Newtonsoft.Json.Linq;
 
 namespace QuavaVia
@@ -506,7 +505,7 @@ namespace QuavaVia
       try
       {
         var propertyValue = await sdk.GetProperty( device.ProductId, property.Key );
-        var actualValue = Normalize( propertyValue[0].Value.ToString() );
+        var actualValue = Normalize( ( propertyValue.FirstOrDefault( p => p.SerialNumber == device.SerialNumber ) ?? propertyValue[0] ).Value.ToString() );
         var expectedValue = Normalize( property.Value.ToString() );
 
         // A null actual value never counts as a difference. Comparison ignores case after

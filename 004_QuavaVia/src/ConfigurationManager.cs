@@ -46,7 +46,8 @@ namespace QuavaVia
             {
                 if (dm.Firmware?.LocalPath != null)
                 {
-                    if (!File.Exists(dm.Firmware?.LocalPath))
+                    // A relative path is taken from the config file's folder, as config apply does.
+                    if (!File.Exists(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(configPath))!, dm.Firmware.LocalPath)))
                     {
                         OutputWriter?.WriteError($"Invalid config file: Firmware file '{dm.Firmware?.LocalPath}' not found");
                         OutputWriter?.Flush(100);

@@ -133,6 +133,7 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
+                return;
             }
 
             // Devices listed in ConfigurationManager.Blacklist are refused before the firmware
@@ -143,6 +144,7 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
+                return;
             }
 
             if (!System.IO.File.Exists(path))
@@ -151,6 +153,7 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
+                return;
             }
 
             // Check-only mode verifies that the PID is attached, runs the pre-check, then exits
@@ -164,6 +167,7 @@ namespace QuavaVia
                     trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                     this.outputWriter.WriteError(msg);
                     this.outputWriter.Flush(100);
+                    return;
                 }
 
                 PreCheckFirmware(pid, path);
@@ -220,7 +224,12 @@ namespace QuavaVia
                     { "version", version }
                 }));
 
-            firmwareDownloader.DownloadFirmware(pid, version, null);
+            // A failed download (not found, or a checksum that does not match) ends with exit code 120.
+            if (!firmwareDownloader.DownloadFirmware(pid, version, null))
+            {
+                trackingService.TrackEvent(new CommandFailedEvent("firmware download", "Firmware download failed."));
+                this.outputWriter.Flush(120);
+            }
         }
 
         /// <summary>

@@ -96,6 +96,8 @@ namespace QuavaVia
                 // send the checksum in the same Base64 form.
                 if (md5 != firmwareRelease.Md5Checksum)
                 {
+                    // The mismatched file is removed so a rerun of "config resolve" downloads it again.
+                    File.Delete(destination);
                     this.outputWriter.WriteError("Checksum mismatch – downloaded file appears to be corrupted. Please re-download the file.");
                     return false;
                 }

@@ -34,10 +34,10 @@ namespace QuavaVia
             // The attribute casts yield null when an attribute is absent, so the package info
             // fields may be null.
             return new FirmwarePackageInfo(
-                productName: (string?)root.Attribute("productName"),
-                version: (string?)root.Attribute("version"),
-                releaseDate: (string?)root.Attribute("releaseDate"),
-                languages: ParseLanguages(root));
+                ProductName: (string?)root.Attribute("productName"),
+                Version: (string?)root.Attribute("version"),
+                ReleaseDate: (string?)root.Attribute("releaseDate"),
+                Languages: ParseLanguages(root));
         }
 
         private static ZipArchive OpenArchive(string path)
@@ -93,12 +93,12 @@ namespace QuavaVia
                     foreach (var languageElement in languagesElement?.Elements("language") ?? [])
                     {
                         languages.Add(new FirmwareLanguage(
-                            target: target,
-                            type: type,
-                            regionId: regionId,
-                            regionName: regionName,
-                            languageId: AttributeOrEmpty(languageElement, "id"),
-                            name: languageElement.Value.Trim()));
+                            Target: target,
+                            Type: type,
+                            RegionId: regionId,
+                            RegionName: regionName,
+                            LanguageId: AttributeOrEmpty(languageElement, "id"),
+                            LanguageName: languageElement.Value.Trim()));
                     }
                 }
             }

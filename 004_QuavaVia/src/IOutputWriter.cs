@@ -10,5 +10,5 @@ public interface IOutputWriter
     void WriteError(string text);
     void WriteData(string[] columns, IEnumerable<TableRow> rows);
     void WriteData(string name, string[] columns, IEnumerable<TableRow> rows);
-    void Flush(int exitCode);
+    void Flush(int exitCode = 0);
 }

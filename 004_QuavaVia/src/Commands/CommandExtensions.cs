@@ -1,5 +1,4 @@
 using System.CommandLine;
-using QuavaVia.Commands.Arguments;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace QuavaVia.Commands;

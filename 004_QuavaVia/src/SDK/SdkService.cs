@@ -425,7 +425,7 @@ public class SdkService : ISdkService
     private static Serilog.Events.LogEventLevel MapLevel(LogLevel level) => level switch
     {
         LogLevel.Debug => Serilog.Events.LogEventLevel.Debug,
-        LogLevel.Information => Serilog.Events.LogEventLevel.Information,
+        LogLevel.Info => Serilog.Events.LogEventLevel.Information,
         LogLevel.Warning => Serilog.Events.LogEventLevel.Warning,
         LogLevel.Error => Serilog.Events.LogEventLevel.Error,
         _ => Serilog.Events.LogEventLevel.Information
