@@ -110,17 +110,19 @@ public class OutputWriter(IGlobalOptions globalOptions) : IOutputWriter
     {
         null => JValue.CreateNull(),
         JToken token => token,
-        BooleanPropertyValue or IntegerPropertyValue or ObjectPropertyValue => ParseOrText(value.ToString()),
-        PropertyValue => new JValue(value.ToString()),
+        PropertyValue => ParseOrText(value.ToString()),
         DateTime date => new JValue(date.ToString("yyyy-MM-dd")),
         _ => JToken.FromObject(value)
     };
 
+    /// <summary>
+    /// A property value's text is its JSON, except for a plain string.
+    /// </summary>
     private static JToken ParseOrText(string? text)
     {
         try
         {
-            return JToken.Parse(text?.ToLowerInvariant() is "true" or "false" ? text.ToLowerInvariant() : text ?? string.Empty);
+            return JToken.Parse(text ?? string.Empty);
         }
         catch (JsonReaderException)
         {

@@ -409,7 +409,7 @@ public class SdkService : ISdkService
     }
     
     
-    private static Logger CreateSdkLogger() =>
+    private static Serilog.Core.Logger CreateSdkLogger() =>
         new LoggerConfiguration()
             .WriteTo.File(Path.Combine(AppSettings.LogFileFolder, "sdk4.txt"),
                 outputTemplate: "[{Timestamp:O}] {Level}: {Message}{NewLine}",
