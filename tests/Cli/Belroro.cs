@@ -53,6 +53,7 @@ public sealed class Belroro : IDisposable
 			info.ArgumentList.Add(argument);
 		info.Environment["XDG_DATA_HOME"] = Path.Combine(Work, "home");
 		info.Environment["FENLARIO_CLI_DEFINITION_PATH"] = null;
+		info.Environment["FENLARIO_DEVICES_FILE"] = null;
 		info.Environment["Settings__TelemetryDisabled"] = "true";
 		info.Environment["ApiUrls__LatestJsonUrl"] = BaseUrl + "/LATEST.json";
 		info.Environment["ApiUrls__FirmwareBaseUrl"] = BaseUrl;
