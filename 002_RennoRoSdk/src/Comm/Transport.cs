@@ -36,14 +36,7 @@ namespace RennoRo.Sdk.Comm
 		public async Task Start()
 		{
 			connector = factory.Create();
-			try
-			{
-				await connector.Start();
-			}
-			catch (Exception e) when (e is not Core.InitException)
-			{
-				throw new Core.InitException($"The Fenlario Device Connector could not be started: {e.Message}", e);
-			}
+			await connector.Start();
 
 			_ = Task.Run(() => ReadEvents(connector));
 			if (connector.HasErrorLog) _ = Task.Run(() => ReadErrors(connector));
