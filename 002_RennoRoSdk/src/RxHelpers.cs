@@ -1,6 +1,7 @@
 using System;
 using System.Reactive;
 using System.Reactive.Linq;
+using RennoRo.Sdk.Utilities;
 
 namespace RennoRo.Sdk
 {
@@ -11,20 +12,11 @@ namespace RennoRo.Sdk
 		public static IObservable<T> Share<T>(this IObservable<T> source) => source.Publish().RefCount();
 
 		/// <summary>Subscribes now and passes later values to every subscriber.</summary>
-		public static IObservable<T> ShareHot<T>(this IObservable<T> source)
-		{
-			var published = source.Publish();
-			published.Connect();
-			return published;
-		}
+		public static IObservable<T> ShareHot<T>(this IObservable<T> source) => source.Publish().Hot();
 
 		/// <summary>Subscribes now and replays the last <paramref name="bufferSize"/> values (all of them when negative).</summary>
 		public static IObservable<T> ShareReplayHot<T>(this IObservable<T> source, int bufferSize = 1)
-		{
-			var replayed = bufferSize < 0 ? source.Replay() : source.Replay(bufferSize);
-			replayed.Connect();
-			return replayed;
-		}
+			=> (bufferSize < 0 ? source.Replay() : source.Replay(bufferSize)).Hot();
 
 		/// <summary>Subscribes now and replays the latest value.</summary>
 		public static IObservable<T> StartReplay<T>(this IObservable<T> source) => source.ShareReplayHot();
