@@ -22,7 +22,7 @@ namespace RennoRo.Sdk.DeviceModeling
 		/// <summary>Reads variant and firmware version of a GNP device; a device without GNP gets its product id only.</summary>
 		public async Task<IDeviceModelParameters> GetDeviceModelParameters(IDevice device)
 		{
-			if (!device.CurrentConnections.SelectChannel<IDefaultGnpChannel>().GetEnumerator().MoveNext())
+			if (!device.CurrentConnections.SelectChannel<IDefaultGnpChannel>().Any())
 				return new DeviceModelParameters(device.ProductId);
 
 			return await GnpDeviceModelParameters.Create(device);
