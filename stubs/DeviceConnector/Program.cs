@@ -18,8 +18,8 @@
 //   } ]
 // }
 // At start it sends ready, one attach per device, then device-scan-complete. A device added to or removed from the
-// file is attached or detached. A GNP READ is answered with the stored bytes, a WRITE stores them and is ACKed,
-// anything else is NACKed (UNKNOWN_SUB_CMD). A child is a headset behind the device (a dongle), at address 04: it
+// file is attached or detached. A GNP READ is answered with the stored bytes, or NACKed (UNKNOWN_SUB_CMD) when none
+// are stored; a WRITE stores them and is ACKed. A child is a headset behind the device (a dongle), at address 04: it
 // answers IDENT NAME, ID and PID from its name, serial number and pid, and its own values; the dongle answers the
 // computer's DEVICE.ATTACH_EVENT with an ATTACH_EVENT when it has a child, and reports a child added to or removed from
 // the file with ATTACH_EVENT or DETACH_EVENT.
