@@ -1,11 +1,30 @@
+using System.IO.Pipes;
 using System.Text;
 using RennoRo.Sdk.DeviceConnector.Protocol;
 using RennoRo.Sdk.DeviceConnector.Protocol.Actions;
+using RennoRo.Sdk.DeviceConnector.Protocol.Events;
 
 namespace Tests.Protocols;
 
 public class ConnectorMessageTests
 {
+	[Fact]
+	public async Task EventsWrittenByTheConnectorAreReadByTheSdkOverAPipe()
+	{
+		using var pipe = new AnonymousPipeServerStream(PipeDirection.Out);
+		using var reading = new AnonymousPipeClientStream(PipeDirection.In, pipe.ClientSafePipeHandle);
+		using var connector = new StreamDeviceConnectorEndPort(Stream.Null, pipe);
+		using var sdk = new StreamSdkEndPort(reading, Stream.Null);
+
+		await connector.Write(new EventAttach { TransportId = "T1", SerialNumber = "S1", Vid = 0x0B0E, Pid = 0x2456, Name = "Headset" });
+		await connector.Write(new EventGnpInput { TransportId = "T1", CommandData = [4, 0, 7] });
+
+		var attach = Assert.IsType<EventAttach>(await sdk.Read());
+		Assert.Equal(("T1", "S1", 0x2456, "Headset"), (attach.TransportId, attach.SerialNumber, attach.Pid, attach.Name));
+		var input = Assert.IsType<EventGnpInput>(await sdk.Read());
+		Assert.Equal(new byte[] { 4, 0, 7 }, input.CommandData);
+	}
+
 	[Fact]
 	public async Task ActionsWrittenByTheSdkCarryTagCamelCaseAndBase64()
 	{
