@@ -43,8 +43,7 @@ internal class CallControlIncomingSignals
                          .WithLatestFrom(ours, (report, isOurs) => (report, isOurs))
                          .Where(x => x.isOurs)
                          .Select(x => ToSignal(x.report))
-                         .Where(signal => signal is not null)
-                         .Select(signal => (ICallControlSignal)signal!)
+                         .OfType<ICallControlSignal>()
                          .Do(signal => logger.Write($"Device signal: {signal}"));
     }
 
