@@ -53,15 +53,16 @@ public class EasyCallControlTests(CallControlFixture sdk) : IClassFixture<CallCo
 	}
 
 	[Theory]
-	[InlineData("accept", true)]
-	[InlineData("reject", false)]
-	public async Task IncomingCallIsAnsweredOnTheDevice(string button, bool accepted)
+	[InlineData("accept", 25000, true)]
+	[InlineData("reject", 25000, false)]
+	[InlineData(null, 300, false)]
+	public async Task IncomingCallIsAnsweredOnTheDeviceOrTimesOut(string? button, int ringTimeout, bool accepted)
 	{
 		var call = await sdk.Factory.CreateSingleCallControl(sdk.Device("CC1"));
 
-		var ring = call.SignalIncomingCall();
+		var ring = call.SignalIncomingCall(ringTimeout);
 		Assert.True(await call.RingState.FirstAsync());
-		sdk.Press("CC1", button);
+		if (button is not null) sdk.Press("CC1", button);
 
 		Assert.Equal(accepted, await ring.WaitAsync(Patience));
 		Assert.Equal(accepted, await call.CallActive.FirstAsync());
