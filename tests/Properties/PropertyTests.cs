@@ -99,7 +99,10 @@ public class PropertyTests(PropertyFixture sdk) : IClassFixture<PropertyFixture>
 		}
 		finally
 		{
+			// Other tests read the battery: wait until the stand-in reports it back.
+			var restored = battery.Watch.FirstAsync().Timeout(TimeSpan.FromSeconds(10)).ToTask();
 			sdk.File.Write([PropertyFixture.Headset(battery: "4D")]);
+			await restored;
 		}
 	}
 
