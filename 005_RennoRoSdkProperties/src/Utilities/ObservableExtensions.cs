@@ -14,11 +14,6 @@ namespace RennoRo.Sdk.Properties.Utilities
 
             source.Select( selector ).Where( e => e is not null ).Select( e => e! );
 
-        public static IObservable<TSource> WhereNotNull<TSource>( this IObservable<TSource?> source )
-            where TSource : class =>
-
-            source.Where( e => e is not null ).Select( e => e! );
-
         /// <summary>
         /// A null value ends the sequence with the generated exception instead of being passed on.
         /// </summary>
