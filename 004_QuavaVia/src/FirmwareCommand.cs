@@ -133,7 +133,6 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
-                return;
             }
 
             // Devices listed in ConfigurationManager.Blacklist are refused before the firmware
@@ -144,7 +143,6 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
-                return;
             }
 
             if (!System.IO.File.Exists(path))
@@ -153,7 +151,6 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                 this.outputWriter.WriteError(msg);
                 this.outputWriter.Flush(100);
-                return;
             }
 
             // Check-only mode verifies that the PID is attached, runs the pre-check, then exits
@@ -167,7 +164,6 @@ namespace QuavaVia
                     trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
                     this.outputWriter.WriteError(msg);
                     this.outputWriter.Flush(100);
-                    return;
                 }
 
                 PreCheckFirmware(pid, path);
