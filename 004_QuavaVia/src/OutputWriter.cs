@@ -116,9 +116,10 @@ public class OutputWriter(IGlobalOptions globalOptions) : IOutputWriter
     };
 
     /// <summary>
-    /// A property value's text is its JSON, except for a plain string.
+    /// Text that is not JSON is taken as a string: a property value's text (its JSON, except for a
+    /// plain string), or a value given to "property set".
     /// </summary>
-    private static JToken ParseOrText(string? text)
+    internal static JToken ParseOrText(string? text)
     {
         try
         {

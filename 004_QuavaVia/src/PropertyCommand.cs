@@ -5,8 +5,6 @@ namespace QuavaVia
     using System.CommandLine;
     using System.Linq;
     using System.Threading.Tasks;
-    using Newtonsoft.Json;
-    using Newtonsoft.Json.Linq;
     using QuavaVia.Commands;
 
     /// <summary>
@@ -73,7 +71,7 @@ namespace QuavaVia
                     throw new ArgumentException("Give one --value for each --name.");
                 }
 
-                await sdk.SetProperty(pid, names.Zip(values).ToDictionary(pair => pair.First, pair => ParseValue(pair.Second)));
+                await sdk.SetProperty(pid, names.Zip(values).ToDictionary(pair => pair.First, pair => OutputWriter.ParseOrText(pair.Second)));
                 outputWriter.WriteInformation($"Set {string.Join(", ", names)} on device '{pid}'");
             });
         }
@@ -124,21 +122,6 @@ namespace QuavaVia
                 trackingService.TrackEvent(new CommandFailedEvent(commandName, message));
                 outputWriter.WriteError(message);
                 outputWriter.Flush(110);
-            }
-        }
-
-        /// <summary>
-        /// Text that is not JSON is taken as a string value.
-        /// </summary>
-        private static JToken ParseValue(string value)
-        {
-            try
-            {
-                return JToken.Parse(value);
-            }
-            catch (JsonReaderException)
-            {
-                return new JValue(value);
             }
         }
     }
