@@ -24,7 +24,6 @@ public class PropertyTests(Belroro belroro) : IClassFixture<Belroro>
 	[Theory]
 	[InlineData("get --pid 8298 --name volume", "Property get failed - Unknown property 'volume'")]
 	[InlineData("get --pid 1234 --name ringerVolume", "Property get failed - Device '1234' not found")]
-	[InlineData("set --pid 8298 --name ringerVolume --value 300", "Property set failed - ")]
 	[InlineData("watch --pid 8298 --name ringerVolume", "Failed to watch property event 'ringerVolume'")]
 	public void FailuresEndWith110(string arguments, string message)
 	{

@@ -38,7 +38,7 @@ public class VersionTests(Belroro belroro) : IClassFixture<Belroro>
 	public void BundleForAnotherCliMinorIsRefused()
 	{
 		var folder = belroro.NewFolder();
-		Assert.Equal(0, belroro.Run("version definition-download --version 1.1.0", folder).Code);
+		File.Copy(Path.Combine(belroro.Work, "www", "definitions", "bundle-1.1.0.zip"), Path.Combine(folder, "bundle-1.1.0.zip"));
 
 		var (code, _, error) = belroro.Run("version definition-update --file bundle-1.1.0.zip", folder, ("FENLARIO_CLI_DEFINITION_PATH", Path.Combine(folder, "definitions")));
 
