@@ -87,18 +87,19 @@ namespace QuavaVia
 
         private async Task WatchProperty(int pid, string name)
         {
-            trackingService.TrackEvent(new CommandExecutedEvent("property watch", new Dictionary<string, string> { { "pid", pid.ToString() }, { "name", name } }));
-
-            // AddPropertyWatch reports a missing device or an unwatchable property itself (110); the
-            // loss of the watched device ends the process with 120.
-            (await sdk.AddPropertyWatch(pid, name)).Subscribe(value =>
+            // AddPropertyWatch reports an unwatchable property itself (110); the loss of the watched
+            // device ends the process with 120.
+            await Run("property watch", pid, new Dictionary<string, string> { { "pid", pid.ToString() }, { "name", name } }, async () =>
             {
-                outputWriter.WriteInformation($"Property Event '{name}' triggered:");
-                outputWriter.WriteData(new[] { "Product ID", "Name", "Value" }, new[] { new TableRow(pid, name, value) });
-                outputWriter.Flush((int)ExitCode.Success);
-            });
+                (await sdk.AddPropertyWatch(pid, name)).Subscribe(value =>
+                {
+                    outputWriter.WriteInformation($"Property Event '{name}' triggered:");
+                    outputWriter.WriteData(new[] { "Product ID", "Name", "Value" }, new[] { new TableRow(pid, name, value) });
+                    outputWriter.Flush((int)ExitCode.Success);
+                });
 
-            await Task.Delay(-1);
+                await Task.Delay(-1);
+            });
         }
 
         /// <summary>

@@ -19,15 +19,18 @@
 // }
 // At start it sends ready, one attach per device, then device-scan-complete. A device added to or removed from the
 // file is attached or detached. A GNP READ is answered with the stored bytes, or NACKed (UNKNOWN_SUB_CMD) when none
-// are stored; a WRITE stores them and is ACKed. A child is a headset behind the device (a dongle), at address 04: it
+// are stored; a WRITE stores them, in the file as well (under the device's values, or its child's for address 04) so
+// that a later run reads them, and is ACKed. A child is a headset behind the device (a dongle), at address 04: it
 // answers IDENT NAME, ID and PID from its name, serial number and pid, and its own values; the dongle answers the
 // computer's DEVICE.ATTACH_EVENT with an ATTACH_EVENT when it has a child, and reports a child added to or removed from
 // the file with ATTACH_EVENT or DETACH_EVENT.
 // Call control: each call-control action (and request-call-lock, hid-output) is logged back as a log event
 // "received ACTION DETAILS". The call lock is always granted. A ring (signal-incoming-call) is answered with
-// call-accepted after the SDK's accept, or with call-rejected when its ringTimeoutMs passes; an off-hook LED output is
-// echoed as the hook switch input.
+// call-accepted after the SDK's accept, or with call-rejected when its ringTimeoutMs passes. A HID device keeps its hook
+// state (an accept press puts it off hook, an end press on hook) and echoes an off-hook LED output as the hook switch
+// input only when the output changes that state.
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using RennoRo.Sdk.DeviceConnector.Protocol;
 using RennoRo.Sdk.DeviceConnector.Protocol.Actions;
@@ -224,10 +227,30 @@ sealed class StandInConnector(string? path)
 		foreach (var packet in events) await SendPacket(transportId, packet);
 	}
 
-	static Packet Write(LiveDevice device, string key, Packet request, List<Packet> events)
+	Packet Write(LiveDevice device, string key, Packet request, List<Packet> events)
 	{
-		events.AddRange(device.Write(key, request.Data.GetBytes()));
+		var value = request.Data.GetBytes();
+		events.AddRange(device.Write(key, value));
+		Store(device.Spec.Id, key, value);
 		return request.Ack();
+	}
+
+	/// <summary>
+	/// Stores a written value in the devices file as well (in the child's values for its address), so that a later run
+	/// reads it; the rest of the file stays. A change of the file that is not yet read is still read after it.
+	/// </summary>
+	void Store(string id, string key, byte[] value)
+	{
+		if (path is null || !File.Exists(path)) return;
+		var upToDate = File.GetLastWriteTimeUtc(path) == fileStamp;
+		var file = JsonNode.Parse(File.ReadAllText(path))!;
+		if (file["devices"]?.AsArray().FirstOrDefault(d => (string?)d?["id"] == id) is not { } device) return;
+		var owner = key.StartsWith($"{ChildAddress:X2} ") && device["child"] is JsonObject child ? child : device;
+		var values = (owner["values"] ??= new JsonObject()).AsObject();
+		values[values.Select(v => v.Key).FirstOrDefault(k => Normalize(k) == key) ?? key] = Normalize(Convert.ToHexString(value));
+		File.WriteAllText(path + ".tmp", file.ToJsonString());
+		File.Move(path + ".tmp", path, true);
+		if (upToDate) fileStamp = File.GetLastWriteTimeUtc(path);
 	}
 
 	static Packet Nack(Packet request) => request.Nack(NackSubcommand.UnknownSubCmd);
@@ -236,6 +259,8 @@ sealed class StandInConnector(string? path)
 		=> new(Address.Pc, source, PacketId.EventId, PacketType.Event, subcommand, new Raw(data));
 
 	static string Key(Address address, Subcommand subcommand) => $"{address.Id:X2} {subcommand.Command.Id:X2} {subcommand.Id:X2}";
+
+	static string Normalize(string key) => string.Join(" ", Convert.FromHexString(key.Replace(" ", "")).Select(b => b.ToString("X2")));
 
 	Task SendPacket(string transportId, Packet packet) => Send(new EventGnpInput { TransportId = transportId, CommandData = packet.GetBytes() });
 
@@ -309,8 +334,6 @@ sealed class StandInConnector(string? path)
 			return values;
 		}
 
-		static string Normalize(string key) => string.Join(" ", Convert.FromHexString(key.Replace(" ", "")).Select(b => b.ToString("X2")));
-
 		static byte[] Hex(string value) => Convert.FromHexString(value.Replace(" ", ""));
 	}
 }
@@ -332,7 +355,7 @@ sealed class Calls(string id)
 	readonly Queue<string> presses = new();
 	int pressesRead;
 	string? ringing;
-	bool muted;
+	bool muted, offHook;
 
 	string? Active => calls.LastOrDefault(call => !held.Contains(call));
 
@@ -359,8 +382,8 @@ sealed class Calls(string id)
 			case ActionRequestCallLock:
 				answers.Add(new EventResponseCallLock { TransportId = id, Acquired = true });
 				break;
-			case ActionHidOutput { UsagePage: LedPage, Usage: OffHookLed } output:
-				answers.Add(HidInput(HookSwitch, output.Value.FirstOrDefault()));
+			case ActionHidOutput { UsagePage: LedPage, Usage: OffHookLed } output when (output.Value.FirstOrDefault() != 0) != offHook:
+				answers.AddRange(Hook(!offHook));
 				break;
 			case ActionHidOutput { UsagePage: LedPage, Usage: RingLed } or ActionHidOutput { UsagePage: TelephonyPage, Usage: Ringer }:
 				ringing = ((ActionHidOutput)action).Value.FirstOrDefault() != 0 ? "ring" : null;
@@ -426,13 +449,20 @@ sealed class Calls(string id)
 
 	List<EventBase>? PressHid(string button) => button switch
 	{
-		"accept" when ringing is not null => [HidInput(HookSwitch, 1)],
+		"accept" when ringing is not null => Hook(true),
 		"reject" when ringing is not null => [HidInput(Drop, 1)],
-		"end" => [HidInput(HookSwitch, 0)],
+		"end" => Hook(false),
 		"mute" => [HidInput(PhoneMute, 1)],
 		"hold" or "resume" => [HidInput(Flash, 1)],
 		_ => null
 	};
+
+	/// <summary>The hook switch input, sent only by a press or by an off-hook output that changes the hook state.</summary>
+	List<EventBase> Hook(bool off)
+	{
+		offHook = off;
+		return [HidInput(HookSwitch, (byte)(off ? 1 : 0))];
+	}
 
 	EventHidInput HidInput(int usage, byte value) => new() { Id = id, UsagePage = TelephonyPage, Usage = usage, Value = [value] };
 }

@@ -91,9 +91,11 @@ public class HidCallControlTests(CallControlFixture sdk) : IClassFixture<CallCon
 		sdk.Press("CC2", "accept");
 
 		Assert.True(await ring.WaitAsync(Patience));
-		Assert.True(await call.CallActive.FirstAsync());
-		Assert.Equal(["request-call-lock", Ringer + " 1", Ring + " 1", Ringer + " 0", Ring + " 0", OffHook + " 1"], await sdk.Received(6));
 		await call.EndCall();
+		await Task.Delay(1500);
+		Assert.False(await call.CallActive.FirstAsync());
+		Assert.Equal(["request-call-lock", Ringer + " 1", Ring + " 1", Ringer + " 0", Ring + " 0", OffHook + " 1", OffHook + " 0", "release-call-lock"],
+			await sdk.Received(8));
 		await call.Teardown();
 	}
 

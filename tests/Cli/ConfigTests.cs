@@ -79,5 +79,6 @@ public class ConfigTests(Belroro belroro) : IClassFixture<Belroro>
 		Assert.Equal((0, ""), (code, error));
 		Assert.Contains("Successfully applied firmware './8298_2.1.0.zip' to device '8298'\nApplying properties to device '8298'\nSkipping configuration. Device '8300' not online", output);
 		Assert.Contains("\"08 02 03\":\"06322E312E3000\"", File.ReadAllText(devices.Item2!));
+		Assert.Contains("Office         False", belroro.Run("config apply --check-only", folder, devices).Output);
 	}
 }

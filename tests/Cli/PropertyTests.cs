@@ -11,20 +11,24 @@ public class PropertyTests(Belroro belroro) : IClassFixture<Belroro>
 	[Fact]
 	public void GetSetAndCallReachTheDevice()
 	{
-		var get = Run("property get --pid 8298 --name ringerVolume --format json");
+		var folder = belroro.NewFolder();
+		var devices = ("FENLARIO_DEVICES_FILE", Belroro.Devices(folder));
+		var get = belroro.Run("property get --pid 8298 --name ringerVolume --format json", folder, devices);
 		Assert.Equal(0, get.Code);
 		Assert.Contains("\"Value\": 3", get.Output);
 
-		var set = Run("property set --pid 8298 --name ringerVolume --value 7");
+		var set = belroro.Run("property set --pid 8298 --name ringerVolume --value 7", folder, devices);
 		Assert.Equal((0, "Set ringerVolume on device '8298'\n"), (set.Code, set.Output));
+		Assert.Contains("\"Value\": 7", belroro.Run("property get --pid 8298 --name ringerVolume --format json", folder, devices).Output);
 
-		Assert.Equal(0, Run("property call --pid 8298 --name factoryDefault").Code);
+		Assert.Equal(0, belroro.Run("property call --pid 8298 --name factoryDefault", folder, devices).Code);
 	}
 
 	[Theory]
 	[InlineData("get --pid 8298 --name volume", "Property get failed - Unknown property 'volume'")]
 	[InlineData("get --pid 1234 --name ringerVolume", "Property get failed - Device '1234' not found")]
 	[InlineData("watch --pid 8298 --name ringerVolume", "Failed to watch property event 'ringerVolume'")]
+	[InlineData("watch --pid 8298 --name volume", "Property watch failed - Unknown property 'volume'")]
 	public void FailuresEndWith110(string arguments, string message)
 	{
 		var (code, _, error) = Run("property " + arguments);
