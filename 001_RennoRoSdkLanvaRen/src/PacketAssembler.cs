@@ -25,8 +25,8 @@ public sealed class PacketAssembler
 	public PacketAssembler(IObservable<byte[]> input)
 	{
 		this.packets = new Subject<Packet>();
-		this.inputSubscription = input.Subscribe(AddPacketChunk);
 		this.packetChunks = new ();
+		this.inputSubscription = input.Subscribe(AddPacketChunk);
 	}
 
 	public void Dispose()

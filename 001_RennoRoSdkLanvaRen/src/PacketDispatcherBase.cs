@@ -93,6 +93,8 @@ public abstract class PacketDispatcherBase : IPacketDispatcher
 		}
 		finally
 		{
+			// Ends a wait that a failed send left open; a finished wait is not affected.
+			replyCancellation.Cancel();
 			await OnAfterSend(state);
 		}
 

@@ -53,12 +53,18 @@ namespace RennoRo.Sdk.LanvaRen
             Command command = Command.Get(bytes[4]);
             // The sixth byte is read as a subcommand only when the command isn't Ack and the
             // stated length leaves room for it; otherwise the header stays at 5 bytes.
+            if (command != Command.Ack && packetLength > AckHeaderSize && bytes.Length < DefaultHeaderSize)
+            {
+                throw new InvalidHeaderException($"Invalid GNP packet header. The stated length {packetLength} needs a subcommand byte the {bytes.Length} bytes don't hold.");
+            }
             Subcommand subcommand = command != Command.Ack && packetLength > AckHeaderSize ? command.GetSubcommand(bytes[5]) : new EmptySubcommand(command);
             
             var headerSize = subcommand.IsEmpty ? AckHeaderSize : DefaultHeaderSize;
-            // A stated length smaller than the header size gives a negative value here, which the
-            // byte cast wraps into a large data length.
             var dataLength = packetLength - headerSize;
+            if (dataLength < 0)
+            {
+                throw new InvalidHeaderException($"Invalid GNP packet header. The stated length {packetLength} is smaller than the header size {headerSize}.");
+            }
 
             return new PacketHeader(destination, source, packetId, packetType, subcommand, (byte) dataLength);
         }

@@ -9,6 +9,7 @@ namespace RennoRo.Sdk.LanvaRen
     {
         private readonly IDisposable listenerSubscription;
         private readonly TaskCompletionSource<Packet> responseTask;
+        private CancellationTokenRegistration cancellationRegistration;
 
         public PacketWaitHandle(IPacketListener packetListener, Func<Packet, bool> isMatchingPacket)
         {
@@ -24,10 +25,8 @@ namespace RennoRo.Sdk.LanvaRen
 
         public Task<Packet> Wait(CancellationToken cancellationToken)
         {
-            // The registration is never disposed, so cancelling the token after a reply has
-            // arrived still runs TrySetCanceled; it does nothing because the task is already
-            // complete.
-            cancellationToken.Register(() => responseTask.TrySetCanceled(CancellationToken.None));
+            // Dispose releases the registration, so a long-lived token does not keep the task.
+            cancellationRegistration = cancellationToken.Register(() => responseTask.TrySetCanceled(CancellationToken.None));
             return responseTask.Task;
         }
 
@@ -37,6 +36,7 @@ namespace RennoRo.Sdk.LanvaRen
         /// </summary>
         public void Dispose()
         {
+            cancellationRegistration.Dispose();
             listenerSubscription.Dispose();
         }
     }

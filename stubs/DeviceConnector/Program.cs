@@ -11,6 +11,7 @@
 //     "connection": "usb",                usb (default) | bluetooth-classic | bluetooth-le
 //     "gnp": true, "callControl": false,  the device features in the attach event
 //     "presses": [ "accept", "mute" ],    buttons pressed on the device, in order (see Calls below)
+//     "callLockHeld": false,              true: another application holds the call lock, requests are refused
 //     "descriptor": [ { "usagePage": 8, "usage": 23, "reportType": "output" } ],   HID items of the attach event
 //     "values": { "08 02 03": "06 31 2E 30 2E 30 00" },   stored GNP values: "address command subcommand" -> bytes, hex
 //     "events": [ "08 02 03" ],           stored values sent as an EVENT packet when they change
@@ -25,8 +26,8 @@
 // computer's DEVICE.ATTACH_EVENT with an ATTACH_EVENT when it has a child, and reports a child added to or removed from
 // the file with ATTACH_EVENT or DETACH_EVENT.
 // Call control: each call-control action (and request-call-lock, hid-output) is logged back as a log event
-// "received ACTION DETAILS". The call lock is always granted. A ring (signal-incoming-call) is answered with
-// call-accepted after the SDK's accept, or with call-rejected when its ringTimeoutMs passes. A HID device keeps its hook
+// "received ACTION DETAILS". The call lock is granted unless the file marks it held. A ring (signal-incoming-call) is
+// accepted by the SDK's accept, or answered with call-rejected when its ringTimeoutMs passes. A HID device keeps its hook
 // state (an accept press puts it off hook, an end press on hook) and echoes an off-hook LED output as the hook switch
 // input only when the output changes that state.
 using System.Text.Json;
@@ -380,7 +381,7 @@ sealed class Calls(string id)
 		switch (action)
 		{
 			case ActionRequestCallLock:
-				answers.Add(new EventResponseCallLock { TransportId = id, Acquired = true });
+				answers.Add(new EventResponseCallLock { TransportId = id, Acquired = !spec.CallLockHeld });
 				break;
 			case ActionHidOutput { UsagePage: LedPage, Usage: OffHookLed } output when (output.Value.FirstOrDefault() != 0) != offHook:
 				answers.AddRange(Hook(!offHook));
@@ -405,7 +406,7 @@ sealed class Calls(string id)
 				ringing = signal.CallId;
 				break;
 			case AcceptIncomingCallAction accept when accept.CallId == ringing:
-				answers.AddRange(Accept());
+				Accept();
 				break;
 			case RejectIncomingCallAction reject when reject.CallId == ringing:
 				ringing = null;
@@ -489,6 +490,7 @@ sealed class DeviceSpec : ChildSpec
 	public ConnectionType Connection { get; set; }
 	public bool Gnp { get; set; }
 	public bool CallControl { get; set; }
+	public bool CallLockHeld { get; set; }
 	public List<string> Presses { get; set; } = [];
 	public List<HidUsage> Descriptor { get; set; } = [];
 	public ChildSpec? Child { get; set; }

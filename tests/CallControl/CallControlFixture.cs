@@ -7,8 +7,8 @@ using Tests.Sdk;
 namespace Tests.CallControl;
 
 /// <summary>
-/// One SDK with the stand-in connector and two headsets: CC1 on USB with the connector's call-control channel, CC2 on
-/// Bluetooth with HID telephony only. It collects the actions that the stand-in reports it received.
+/// One SDK with the stand-in connector and three headsets: CC1 on Bluetooth LE with the connector's call-control channel,
+/// CC2 on USB with HID telephony only, CC3 like CC2 but with its call lock held by another application. It collects the actions that the stand-in reports it received.
 /// </summary>
 public sealed class CallControlFixture : IDisposable
 {
@@ -16,7 +16,7 @@ public sealed class CallControlFixture : IDisposable
 		new[] { 0x17, 0x18, 0x09, 0x21, 0x20 }.Select(usage => (object)new { usagePage = 0x08, usage, reportType = "output" })
 			.Append(new { usagePage = 0x0B, usage = 0x9E, reportType = "output" }).ToArray();
 
-	private readonly Dictionary<string, List<string>> presses = new() { ["CC1"] = [], ["CC2"] = [] };
+	private readonly Dictionary<string, List<string>> presses = new() { ["CC1"] = [], ["CC2"] = [], ["CC3"] = [] };
 	private readonly ConcurrentQueue<string> received = new();
 	private readonly StandInDevices file;
 
@@ -59,12 +59,17 @@ public sealed class CallControlFixture : IDisposable
 		new
 		{
 			id = "CC1", name = "Headset CC1", serialNumber = "CC1", vid = StandInDevices.Vid, pid = 0x0700, callControl = true,
-			descriptor = Leds, presses = presses["CC1"]
+			connection = "bluetooth-le", descriptor = Leds, presses = presses["CC1"]
 		},
 		new
 		{
-			id = "CC2", name = "Headset CC2", serialNumber = "CC2", vid = StandInDevices.Vid, pid = 0x0701,
-			connection = "bluetooth-classic", descriptor = Leds, presses = presses["CC2"]
+			id = "CC2", name = "Headset CC2", serialNumber = "CC2", vid = StandInDevices.Vid, pid = 0x0701, descriptor = Leds,
+			presses = presses["CC2"]
+		},
+		new
+		{
+			id = "CC3", name = "Headset CC3", serialNumber = "CC3", vid = StandInDevices.Vid, pid = 0x0702, descriptor = Leds,
+			presses = presses["CC3"], callLockHeld = true
 		}
 	];
 

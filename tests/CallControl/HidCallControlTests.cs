@@ -7,7 +7,7 @@ using RennoRo.Sdk.Modules.EasyCallControl.Types;
 
 namespace Tests.CallControl;
 
-/// <summary>Call control over HID, on a Bluetooth headset without the connector's call-control channel (CC2).</summary>
+/// <summary>Call control over HID, on a USB headset without the connector's call-control channel (CC2).</summary>
 [Collection("DeviceConnector")]
 public class HidCallControlTests(CallControlFixture sdk) : IClassFixture<CallControlFixture>
 {
@@ -96,6 +96,15 @@ public class HidCallControlTests(CallControlFixture sdk) : IClassFixture<CallCon
 		Assert.False(await call.CallActive.FirstAsync());
 		Assert.Equal(["request-call-lock", Ringer + " 1", Ring + " 1", Ringer + " 0", Ring + " 0", OffHook + " 1", OffHook + " 0", "release-call-lock"],
 			await sdk.Received(8));
+		await call.Teardown();
+	}
+
+	[Fact]
+	public async Task RingFailsWhenAnotherApplicationHoldsTheCallLock()
+	{
+		var call = await sdk.Factory.CreateSingleCallControl(sdk.Device("CC3"));
+
+		await Assert.ThrowsAsync<SdkUsageException>(() => call.SignalIncomingCall().WaitAsync(Patience));
 		await call.Teardown();
 	}
 

@@ -1,8 +1,11 @@
 using System.IO.Pipes;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using RennoRo.Sdk.DeviceConnector.Protocol;
 using RennoRo.Sdk.DeviceConnector.Protocol.Actions;
 using RennoRo.Sdk.DeviceConnector.Protocol.Events;
+using RennoRo.Sdk.DeviceConnector.Protocol.Serializer;
 
 namespace Tests.Protocols;
 
@@ -43,5 +46,20 @@ public class ConnectorMessageTests
 		using var connector = new StreamDeviceConnectorEndPort(wire, Stream.Null);
 		var action = Assert.IsType<ActionGnpOutput>(await connector.Read());
 		Assert.Equal(new byte[] { 1, 2, 3 }, action.CommandData);
+	}
+
+	private sealed class ByteField
+	{
+		[JsonConverter(typeof(SingleOrArrayConverter))]
+		public byte Value { get; set; }
+	}
+
+	[Fact]
+	public void AByteFieldIsWrittenAndReadAsOneNumber()
+	{
+		var json = JsonSerializer.Serialize(new ByteField { Value = 7 });
+
+		Assert.Equal("{\"Value\":7}", json);
+		Assert.Equal(7, JsonSerializer.Deserialize<ByteField>(json)!.Value);
 	}
 }

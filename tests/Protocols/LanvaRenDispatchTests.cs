@@ -63,4 +63,10 @@ public class LanvaRenDispatchTests
 		var timeout = await Assert.ThrowsAsync<ReplyTimeoutException>(() => silent.SendAndWaitForReply(Packet.CreateReadPacket(IdentSubcommand.Version, Address.Base), TimeSpan.FromMilliseconds(100), CancellationToken.None));
 		Assert.Equal(IdentSubcommand.Version, timeout.Subcommand);
 	}
+
+	[Fact]
+	public void AnEmptyPayloadReadsAsAnEmptyString()
+	{
+		Assert.Equal("", Utf8String.From(Array.Empty<byte>()).Value);
+	}
 }

@@ -11,8 +11,12 @@ namespace RennoRo.Sdk.LanvaRen.DataTypes
     {
         public static StringParseResult From(byte[] data)
         {
+            if (data.Length == 0)
+            {
+                return new StringParseResult(data, StringProperties.None);
+            }
+
             var hasStringLength = IncludesLength(data);
-            // This throws on an empty array, because data[0] is read before any length check.
             var stringLength = hasStringLength ? data[0] : data.Length - 1;
             // A terminator counts if it sits at the length position or just after it, which fits
             // layouts with or without a prefix.

@@ -19,6 +19,7 @@ internal sealed class Device : IDevice
 {
     private readonly Subject<Unit> disconnectSubject = new ();
     private readonly ConcurrentDictionary<IConnectionId, IConnection> connections = new ();
+    private readonly IDisposable sourceSubscription;
     private bool disposed;
 
     public Device(
@@ -80,12 +81,15 @@ internal sealed class Device : IDevice
         this.OnDisconnect = this.ConnectionRemoved.Where(_ => this.connections.IsEmpty)
             .Take(1)
             .Noop()
-            .Do(_ => this.disconnectSubject.OnNext(Unit.Default))
+            .Do(_ =>
+            {
+                if (!this.disposed) this.disconnectSubject.OnNext(Unit.Default);
+            })
             .ShareReplayHot();
 
         // Connect runs last, once every derived stream is already subscribed, so none of them
         // misses the early connections.
-        connectionAdded.Connect();
+        this.sourceSubscription = connectionAdded.Connect();
     }
 
     public void Dispose()
@@ -96,6 +100,7 @@ internal sealed class Device : IDevice
         }
 
         this.disposed = true;
+        this.sourceSubscription.Dispose();
         this.disconnectSubject.OnCompleted();
         this.disconnectSubject.Dispose();
     }

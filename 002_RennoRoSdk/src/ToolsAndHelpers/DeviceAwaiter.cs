@@ -20,8 +20,9 @@ public class DeviceAwaiter : IDeviceAwaiter
 
     public async Task<IDevice> WaitFor(Func<IDevice, bool> predicate)
     {
-        // First, set up the observable stream:
-        var deviceStream = api.DeviceAdded.FirstAsync(predicate);
+        // First, listen to the observable stream, so an addition during the check is kept:
+        var deviceStream = api.DeviceAdded.FirstAsync(predicate).Replay();
+        using var listening = deviceStream.Connect();
 
         // Then, check if this device is already connected:
         var currentDevice = api.CurrentDevices.FirstOrDefault(predicate);

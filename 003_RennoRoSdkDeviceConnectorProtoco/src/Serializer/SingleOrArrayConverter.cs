@@ -7,7 +7,8 @@ using System.Text.Json.Serialization;
 namespace RennoRo.Sdk.DeviceConnector.Protocol.Serializer
 {
     /// <summary>
-    /// Reads a byte field written as either a single number or an array, always producing byte[].
+    /// Reads a byte field written as either a single number or an array, producing byte[], or a
+    /// byte for a byte field.
     /// </summary>
     public class SingleOrArrayConverter : JsonConverter<Object>
     {
@@ -23,12 +24,14 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Serializer
 
             if (token is JsonArray jArray)
                 return jArray.Select(i=>(byte) i!.AsValue()).ToArray();
+            if (typeToConvert == typeof(byte))
+                return (byte)token.AsValue()!;
             return new byte[] { (byte)token.AsValue()! };
         }
 
         public override void Write(Utf8JsonWriter writer, object value, JsonSerializerOptions options)
         {
-            byte[] data = value as byte[];
+            byte[] data = value as byte[] ?? new[] { (byte)value };
             // A one-byte array is written as a bare number, so [5] and 5 read back identically.
             if (data.Length == 1)
             {

@@ -58,7 +58,7 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Serializer
                 return TryRead(ref reader, typeToConvert, options) switch
                 {
                     T value => value,
-                    null => (T)(object)-1
+                    null => (T)Enum.ToObject(typeof(T), -1)
                 };
             }
 

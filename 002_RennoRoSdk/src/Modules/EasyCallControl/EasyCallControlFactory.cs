@@ -62,8 +62,8 @@ public class EasyCallControlFactory : IEasyCallControlFactory
         var connection = connectionSearcher.FindBestCallControlConnection(device, options)
                          ?? throw CallControlError.CallControlNotSupported(device);
 
-        // Usb and BluetoothLe connections are driven through IEasyCallControlChannel; every other
-        // type goes through CallControlFactory.
+        // ExternalDevice and BluetoothLe connections are driven through IEasyCallControlChannel;
+        // every other type goes through CallControlFactory.
         if (IsNativeCallControlConnection(connection))
         {
             var channel = connection.GetChannel<IEasyCallControlChannel>();
@@ -188,7 +188,7 @@ public class EasyCallControlFactory : IEasyCallControlFactory
 
     private static bool IsNativeCallControlConnection(IConnection connection)
     {
-        return connection.Type == ConnectionType.Usb || connection.Type == ConnectionType.BluetoothLe;
+        return connection.Type == ConnectionType.ExternalDevice || connection.Type == ConnectionType.BluetoothLe;
     }
 
     /// <summary>

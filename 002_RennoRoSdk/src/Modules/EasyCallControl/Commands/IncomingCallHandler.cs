@@ -62,9 +62,9 @@ internal class IncomingCallHandler
             }, _ => promise.TrySetResult(false), () => promise.TrySetResult(false));
         });
 
-        // Only a queue task that has already faulted by this point is passed on; a later fault
-        // leaves the promise to the observable's callbacks.
-        if (task.IsFaulted) promise.SetException(task.Exception!.InnerException!);
+        // A fault of the queued ring, now or later, is passed on; its answer comes through the
+        // observable's callbacks.
+        task.ContinueWith(t => promise.TrySetException(t.Exception!.InnerException!), TaskContinuationOptions.OnlyOnFaulted);
 
         return promise.Task;
     }

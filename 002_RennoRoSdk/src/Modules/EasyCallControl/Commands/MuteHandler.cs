@@ -28,16 +28,18 @@ internal class MuteHandler
     }
 
     /// <summary>
-    /// The target state is read when the toggle is queued, not when it runs, so two quick toggles
-    /// can both pick the same state.
+    /// The target state is read when the toggle runs, so two quick toggles flip it twice.
     /// </summary>
     public Task QueueToggleMute(SignalSource source)
     {
-        var muteState = callState.CurrentState.MuteState == MuteState.Unmuted
-            ? MuteState.Muted
-            : MuteState.Unmuted;
+        return commandQueue.PushToQueue(() =>
+        {
+            var muteState = callState.CurrentState.MuteState == MuteState.Unmuted
+                ? MuteState.Muted
+                : MuteState.Unmuted;
 
-        return QueueSetMute(muteState, source);
+            SetMute(muteState, source);
+        });
     }
 
     private void SetMute(MuteState muteState, SignalSource source)

@@ -23,8 +23,8 @@ internal class ConnectionPriorityComparer : IComparer<ConnectionType>
         // sort picks the highest-priority connection.
         return connectionType switch
         {
-            ConnectionType.ExternalDevice => 1,
-            ConnectionType.BluetoothLe => 2,
+            ConnectionType.ExternalDevice => 2,
+            ConnectionType.BluetoothLe => 1,
             _ => 0
         };
     }

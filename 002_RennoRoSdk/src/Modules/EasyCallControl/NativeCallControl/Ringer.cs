@@ -63,8 +63,8 @@ internal sealed class Ringer(
 
     public void AcceptIncomingCall()
     {
-        // An app-side accept only tells the device; the pending response is then set when the
-        // device reports acceptance.
+        // An app-side accept sets the pending response, then tells the device.
+        SetIncomingCallResponse(IncomingCallResponse.Accept);
         callControlChannel.AcceptIncomingCall(callId);
     }
 
