@@ -221,8 +221,8 @@ namespace QuavaVia
             customDeviceFilePath = null;
 
             var configuredPath = _customDeviceFilePathProvider();
-            // Only null means "not configured"; an empty string goes on to path resolution.
-            if (configuredPath == null)
+            // Null or an empty string means "not configured".
+            if (string.IsNullOrEmpty(configuredPath))
             {
                 return 0;
             }
@@ -401,21 +401,17 @@ namespace QuavaVia
             {
                 process.OutputDataReceived += Process_OutputDataReceived;
                 process.BeginOutputReadLine();
-                if (standardError != null)
-                {
-                    process.ErrorDataReceived += standardErrorHandler;
-                    process.BeginErrorReadLine();
-                }
+                // Error output is always read, so a full pipe cannot block the updater; it is kept
+                // only when the caller asks for it.
+                process.ErrorDataReceived += standardErrorHandler;
+                process.BeginErrorReadLine();
                 process.WaitForExit();
                 // Output reading is stopped and the handler detached so a reused instance does not
                 // receive duplicate events.
                 process.CancelOutputRead();
                 process.OutputDataReceived -= Process_OutputDataReceived;
-                if (standardError != null)
-                {
-                    process.CancelErrorRead();
-                    process.ErrorDataReceived -= standardErrorHandler;
-                }
+                process.CancelErrorRead();
+                process.ErrorDataReceived -= standardErrorHandler;
             }
             // The exit code event is raised even if Start returned false, and reading ExitCode
             // then throws for a process that never started.

@@ -535,15 +535,18 @@ namespace QuavaVia
     }
 
     /// <summary>
-    /// Parameters are dynamic, so the GetConfiguredFirmwarePath call and the Contains check bind at
-    /// run time. The check is a substring test of the installed version inside the configured path,
-    /// e.g. "./1234_2.1.0.zip" contains "2.1.0", so no update is reported. A model with no
+    /// Parameters are dynamic, so the GetConfiguredFirmwarePath call and the checks bind at run
+    /// time. A configured Version must equal the installed one; without it, the check is a
+    /// substring test of the installed version inside the configured path. A model with no
     /// LocalPath and no Version yields null and never requires an update.
     /// </summary>
     private static bool IsFirmwareUpdateRequired( dynamic deviceModel, dynamic device )
     {
       var configuredFirmwarePath = GetConfiguredFirmwarePath( deviceModel );
-      return System.String.IsNullOrWhiteSpace( configuredFirmwarePath ) == false && configuredFirmwarePath.Contains( device.FirmwareVersion ) == false;
+      string? configuredVersion = deviceModel.Firmware?.Version;
+      return System.String.IsNullOrWhiteSpace( configuredFirmwarePath ) == false && ( System.String.IsNullOrWhiteSpace( configuredVersion )
+        ? configuredFirmwarePath.Contains( device.FirmwareVersion ) == false
+        : configuredVersion != device.FirmwareVersion );
     }
 
 

@@ -94,6 +94,12 @@ namespace QuavaVia
                     outputWriter.WriteError(exUnauthorized.Message);
                     return false;
                 }
+                catch (IOException)
+                {
+                    // A partly written bundle is removed before the failure is reported.
+                    File.Delete(fileName);
+                    throw;
+                }
 
                 // The hash is taken from the file on disk after the copy completes, so a truncated
                 // write also fails here; an empty or missing expected checksum never matches the
@@ -110,9 +116,9 @@ namespace QuavaVia
                 outputWriter.WriteInformation(fileName);
                 return true;
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-                outputWriter.WriteError(notFound);
+                outputWriter.WriteError($"Definition download failed: {exception.Message}");
                 return false;
             }
         }

@@ -215,7 +215,8 @@ namespace QuavaVia
                 // rejected rather than ignored.
                 minCliVersion = element.ValueKind == JsonValueKind.String ? element.GetString() : null;
             }
-            catch (JsonException)
+            // A manifest whose root is no object throws InvalidOperationException on lookup.
+            catch (Exception exception) when (exception is JsonException || exception is InvalidOperationException)
             {
                 outputWriter.WriteError($"Invalid definition bundle: {ManifestFileName} is not valid JSON");
                 return false;
@@ -301,7 +302,8 @@ namespace QuavaVia
                     }
                 }
             }
-            catch (JsonException)
+            // A root, components value or entry that is no object throws InvalidOperationException.
+            catch (Exception exception) when (exception is JsonException || exception is InvalidOperationException)
             {
                 outputWriter.WriteError($"Invalid definition bundle: {ManifestFileName} is not valid JSON");
                 return false;
@@ -373,7 +375,7 @@ namespace QuavaVia
                     ? element.GetString()
                     : null;
             }
-            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException || exception is JsonException || exception is ArgumentException)
+            catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException || exception is JsonException || exception is ArgumentException || exception is InvalidOperationException)
             {
                 return null;
             }

@@ -108,7 +108,7 @@ namespace QuavaVia
 
         /// <summary>
         /// Blank input gives null, so the updater gets no value. "0x0409" parses as hex to 1033 and
-        /// "1033" as decimal. Other text throws a format exception.
+        /// "1033" as decimal. Other text throws a format exception, which UpdateFirmware reports.
         /// </summary>
         private static int? ParseIntOrNull(string input) => string.IsNullOrWhiteSpace(input) ? null : input.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt32(input, 16) : int.Parse(input);
 
@@ -181,6 +181,21 @@ namespace QuavaVia
                 return;
             }
 
+            // Region and language codes are read before the SDK is shut down, so bad text ends
+            // with a clear error.
+            int? regionCode = null, languageCode = null, tuneRegionCode = null;
+            try
+            {
+                (regionCode, languageCode, tuneRegionCode) = (ParseIntOrNull(region), ParseIntOrNull(language), ParseIntOrNull(tuneRegion));
+            }
+            catch (Exception exception) when (exception is FormatException || exception is OverflowException)
+            {
+                var msg = $"Invalid region, language or tune region: {exception.Message}";
+                trackingService.TrackEvent(new CommandFailedEvent(FirmwareUpdateCommandName, msg));
+                outputWriter.WriteError(msg);
+                outputWriter.Flush(100);
+            }
+
             outputWriter.WriteWarning("WARNING: Interrupting this command (e.g. with Ctrl+C) may result in corrupted data or partial changes.");
             outputWriter.WriteWarning("Let the command finish fully to ensure a safe and complete execution.");
             outputWriter.WriteInformation($"Updating firmware '{path}' for device '{pid}'");
@@ -191,7 +206,7 @@ namespace QuavaVia
             // The SDK is shut down before the updater runs, so no SDK calls should follow in this
             // handler.
             sdk.Shutdown();
-            var exitCode = fwuUpdater.UpdateFirmware(validPid, path, ParseIntOrNull(region), ParseIntOrNull(language), ParseIntOrNull(tuneRegion), logConfig);
+            var exitCode = fwuUpdater.UpdateFirmware(validPid, path, regionCode, languageCode, tuneRegionCode, logConfig);
 
             if (exitCode == 0)
             {

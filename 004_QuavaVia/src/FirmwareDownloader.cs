@@ -117,9 +117,9 @@ namespace QuavaVia
 
         private static string GetDestinationPathFromResponse(HttpResponseMessage response)
         {
-            // Everything after the first '=' is taken; Path.GetFileName drops any directory part
-            // so the file lands in the current directory.
-            string fileName = Path.GetFileName(response.Content.Headers.GetValues("Content-Disposition").First().Split('=')[1]); // NOTE: Assuming that Content-Disposition contains `filename=`
+            // The header's filename parameter is taken without its quotes; Path.GetFileName drops
+            // any directory part so the file lands in the current directory.
+            string fileName = Path.GetFileName(response.Content.Headers.ContentDisposition?.FileName?.Trim('"'));
             // Rejects names that would resolve to the directory itself or its parent instead of a
             // file.
             if (string.IsNullOrWhiteSpace(fileName) || fileName == "." || fileName == "..")

@@ -30,7 +30,7 @@ public static class Program
             .AddSingleton<IInstalledVersionProvider, InstalledVersionProvider>()
             .AddSingleton<IFirmwareUpdater>(services => new CommandLineFirmwareUpdater(services.GetRequiredService<IOutputWriter>(), CreateFirmwareUpdaterPlatformOptions()))
             .AddSingleton<IFirmwareDownloader, FirmwareDownloader>()
-            .AddSingleton<IConfigValidator, ConfigValidator.ConfigValidator>()
+            .AddSingleton<IConfigValidator, Validation.ConfigValidator>()
             .AddSingleton<ILatestVersionContentProvider, LatestVersionContentProvider>()
             .AddSingleton<ILatestInformationProvider, LatestInformationProvider>()
             .AddSingleton<IOsKeyProvider, OsKeyProvider>()

@@ -37,9 +37,13 @@ public static class PropertyTransactionExtensions
         }
         else
         {
-            // Any non-object leaf is cast to int, so strings, booleans or fractions here throw or
-            // truncate.
-            return new IntegerPropertyValue((int)token);
+            // Leaves map as in SetProperty: integers and booleans keep their type, the rest are text.
+            return token.Type switch
+            {
+                JTokenType.Integer => new IntegerPropertyValue((int)token),
+                JTokenType.Boolean => new BooleanPropertyValue((bool)token),
+                _ => new StringPropertyValue(token.Value<string>() ?? "")
+            };
         }
     }
 

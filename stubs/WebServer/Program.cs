@@ -3,7 +3,7 @@
 // loopback port and appends each POST to a log file.
 // Usage: WebServer <folder> <port, 0 = a free one> <post-log-file>; prints "Serving <folder> at <url>".
 // GET /path   -> the file <folder>/path (JSON for .json files and files without an extension), with
-//                Content-Disposition: attachment; filename=NAME; 404 when there is no such file.
+//                Content-Disposition: attachment; filename="NAME"; 404 when there is no such file.
 // POST /path  -> appends "path<TAB>body" as one line to the log file; answers 200.
 using System.Net;
 using System.Net.Sockets;
@@ -49,7 +49,7 @@ while (true)
 
     var extension = Path.GetExtension(file);
     response.ContentType = extension is "" or ".json" ? "application/json" : "application/octet-stream";
-    response.AddHeader("Content-Disposition", $"attachment; filename={Path.GetFileName(file)}");
+    response.AddHeader("Content-Disposition", $"attachment; filename=\"{Path.GetFileName(file)}\"");
     var bytes = await File.ReadAllBytesAsync(file);
     response.ContentLength64 = bytes.Length;
     await response.OutputStream.WriteAsync(bytes);

@@ -81,6 +81,7 @@ public class FirmwareTests(Belroro belroro) : IClassFixture<Belroro>
 	[InlineData("--pid 9344 --firmware-file 8298_2.1.0.zip", 100, "Firmware updates for this device (PID 9344) are not supported")]
 	[InlineData("--pid 0x206a --firmware-file 8298_2.1.0.zip", 100, "Invalid PID (decimal): 0x206a")]
 	[InlineData("--pid 8298 --firmware-file missing.zip", 100, "Invalid firmware file : missing.zip")]
+	[InlineData("--pid 8298 --firmware-file 8298_2.1.0.zip --region north", 100, "Invalid region, language or tune region")]
 	[InlineData("--pid 8298 --firmware-file 8298_2.1.0.zip --language 0x0407", 14, "Exit code: 14. Message: The specified language is not supported by the firmware.")]
 	public void RefusedUpdatesEndWithTheirExitCode(string arguments, int exitCode, string message)
 	{

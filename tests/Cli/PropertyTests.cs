@@ -27,6 +27,7 @@ public class PropertyTests(Belroro belroro) : IClassFixture<Belroro>
 	[Theory]
 	[InlineData("get --pid 8298 --name volume", "Property get failed - Unknown property 'volume'")]
 	[InlineData("get --pid 1234 --name ringerVolume", "Property get failed - Device '1234' not found")]
+	[InlineData("set --pid 8298 --name ringerVolume --value {\"mode\":\"x\"}", "Property set failed - The provided property value is invalid")]
 	[InlineData("watch --pid 8298 --name ringerVolume", "Failed to watch property event 'ringerVolume'")]
 	[InlineData("watch --pid 8298 --name volume", "Property watch failed - Unknown property 'volume'")]
 	public void FailuresEndWith110(string arguments, string message)

@@ -2,7 +2,7 @@ using System.Text.Json;
 
 using Json.Schema;
 
-namespace QuavaVia.ConfigValidator;
+namespace QuavaVia.Validation;
 
 /// <summary>
 /// Checks a JSON config file against the bundled config.schema.json.

@@ -32,15 +32,18 @@ public static class PropertyTransactionExtensions
             }
             return new ObjectPropertyValue(subDict);
         } 
-        // Every non-object leaf is cast to int, so strings, booleans or arrays here throw, and
-        // fractional numbers are truncated.
-        return new IntegerPropertyValue((int)token); 
+        // Leaves map as in SetProperty: integers and booleans keep their type, the rest are text.
+        return token.Type switch
+        {
+            JTokenType.Integer => new IntegerPropertyValue((int)token),
+            JTokenType.Boolean => new BooleanPropertyValue((bool)token),
+            _ => new StringPropertyValue(token.Value<string>() ?? "")
+        };
     }
 
     public static void SetProperty(this IPropertyTransaction transaction, string propertyName, JToken value) {
         var type = value.Type;
-        // Integers and booleans keep their type; objects become nested values whose leaves must be
-        // integers.
+        // Integers and booleans keep their type; objects become nested values.
         switch (type) {
             case JTokenType.Integer:
                 transaction.Set(propertyName, new IntegerPropertyValue((int)value));

@@ -27,6 +27,7 @@ public class SdkService : ISdkService
     private IApi? staleApi;
     private readonly HashSet<int> watchedDevices = new();
     private bool watching;
+    private Serilog.Core.Logger? sdkLogger;
 
     private static readonly TimeSpan DefaultInitializationTimeout = TimeSpan.FromSeconds(90);
     private readonly IOutputWriter outputWriter;
@@ -86,9 +87,11 @@ public class SdkService : ISdkService
 
         if (AppSettings.DiagnosticsEnabled)
         {
-            var sdkLogger = CreateSdkLogger();
+            // The logger of an earlier instance is released first, so one logger holds the file.
+            sdkLogger?.Dispose();
+            var logger = sdkLogger = CreateSdkLogger();
             newApi.LogEvents.Subscribe(logEvent =>
-                sdkLogger.Write(MapLevel(logEvent.Level), logEvent.Message));
+                logger.Write(MapLevel(logEvent.Level), logEvent.Message));
         }
 
         try
@@ -215,6 +218,8 @@ public class SdkService : ISdkService
         {
             DisposeApi(currentApi);
         }
+        sdkLogger?.Dispose();
+        sdkLogger = null;
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ public sealed class HttpEventNameSink(string baseUrl) : ILogEventSink
         if (!logEvent.Properties.TryGetValue("EventName", out var name)) return;
         // Rendering a string scalar wraps it in quotes; trimming them keeps the URL segment bare.
         var eventName = name.ToString().Trim('"');
-        var url = $"{_baseUrl}/{eventName}";
+        var url = $"{_baseUrl}/{Uri.EscapeDataString(eventName)}";
 
         var payload = new
         {
@@ -32,7 +32,7 @@ public sealed class HttpEventNameSink(string baseUrl) : ILogEventSink
         try
         {
             using var content = new StringContent(JsonSerializer.Serialize(payload, _json), Encoding.UTF8, "application/json");
-            _http.PostAsync(url, content).GetAwaiter().GetResult();
+            using var response = _http.PostAsync(url, content).GetAwaiter().GetResult();
         }
         catch
         {
