@@ -1,5 +1,6 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using System.Text.Json.Nodes;
 using RennoRo.Sdk.Core.Types;
 using RennoRo.Sdk.Properties;
 using RennoRo.Sdk.Properties.Validation;
@@ -172,5 +173,21 @@ public class PropertyTests(PropertyFixture sdk) : IClassFixture<PropertyFixture>
 			""", "summary");
 
 		Assert.Equal("1.2.393", (await properties["summary"].Get()).ToString());
+	}
+
+	/// <summary>Concat of the set value with itself merges an object whose keys hold null, and appends arrays holding null.</summary>
+	[Fact]
+	public async Task ConcatTakesNullsInObjectsAndArrays()
+	{
+		var properties = await FromFile("""
+			{ "properties": { "twice": { "set": [ { "typeName": "concat", "first": "return", "second": "return", "output": "twice" } ] } } }
+			""", "twice");
+
+		foreach (var value in new[] { """{ "a": null, "list": [ null ] }""", "[ null ]" })
+		{
+			var transaction = properties.StartTransaction();
+			transaction.Set("twice", new JsonPropertyValue(JsonNode.Parse(value)!));
+			await transaction.Commit();
+		}
 	}
 }

@@ -18,8 +18,8 @@ class GnpOperationCompiler : ICompiler<IOperation>
     readonly IApiLogger logger;
 
     /// <summary>
-    /// Only this constructor sets the logger; the other leaves it null, which GnpEvent then uses
-    /// when a payload fails to convert.
+    /// Only this constructor sets the logger; the other leaves it null, and GnpEvent then skips
+    /// the warning when a payload fails to convert.
     /// </summary>
     public GnpOperationCompiler(IApiLogger logger) :
                 this(ByteConverterCompiler.Instance) =>

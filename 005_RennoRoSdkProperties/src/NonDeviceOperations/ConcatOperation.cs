@@ -72,7 +72,7 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
 
             foreach ( var item in first.Concat( second ))
             {
-                combined.Add( item.DeepClone() );
+                combined.Add( item?.DeepClone() );
             }
 
             return combined;
@@ -124,12 +124,12 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
                     }
                     else
                     {
-                        target[item.Key] = item.Value!.DeepClone();
+                        target[item.Key] = item.Value?.DeepClone();
                     }
                 }
                 else
                 {
-                    target.Add( item.Key, item.Value!.DeepClone() );
+                    target[item.Key] = item.Value?.DeepClone();
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
 
             foreach ( var item in source )
             {
-                target.Add( item!.DeepClone() );
+                target.Add( item?.DeepClone() );
             }
         }
     }

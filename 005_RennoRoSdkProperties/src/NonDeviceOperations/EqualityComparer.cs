@@ -46,7 +46,7 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
             return valueKind switch
             {
                 JsonValueKind.String => a.GetValue<string>() == b!.GetValue<string>(),
-                JsonValueKind.Number => a.GetValue<object>().ToString() == b!.GetValue<object>().ToString(),
+                JsonValueKind.Number => ToNumber( a ) == ToNumber( b! ),
                 
                 JsonValueKind.True or JsonValueKind.False => a.GetValue<bool>() == b!.GetValue<bool>(),
 
@@ -55,5 +55,9 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
 #pragma warning restore CA1303
             };
         }
+
+        /// <summary>Reads the number's JSON text, so 1, 1.0 and 1e0 are equal.</summary>
+        private static decimal ToNumber( JsonValue value ) =>
+            decimal.Parse( value.ToJsonString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture );
     }
 }
