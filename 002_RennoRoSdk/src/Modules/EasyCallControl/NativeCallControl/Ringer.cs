@@ -63,9 +63,10 @@ internal sealed class Ringer(
 
     public void AcceptIncomingCall()
     {
-        // An app-side accept sets the pending response, then tells the device.
-        SetIncomingCallResponse(IncomingCallResponse.Accept);
+        // An app-side accept tells the device, then sets the pending response, so the device has
+        // accepted before the call starts.
         callControlChannel.AcceptIncomingCall(callId);
+        SetIncomingCallResponse(IncomingCallResponse.Accept);
     }
 
 
