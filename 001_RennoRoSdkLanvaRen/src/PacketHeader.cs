@@ -22,7 +22,7 @@ namespace RennoRo.Sdk.LanvaRen
             DataLength = dataLength;
             // The header drops its subcommand byte when the subcommand is empty, so Size is 5
             // instead of 6.
-            Size = (byte) (Subcommand.IsEmpty ? AckHeaderSize : DefaultHeaderSize);
+            Size = Subcommand.IsEmpty ? AckHeaderSize : DefaultHeaderSize;
             // For example, a 6-byte header with 10 data bytes gives PacketLength 16; the byte cast
             // wraps if the sum passes 255.
             PacketLength = (byte) (Size + dataLength);
@@ -48,8 +48,8 @@ namespace RennoRo.Sdk.LanvaRen
             PacketId packetId = new PacketId(bytes[2]);
             // Byte 3 packs the type into its top two bits and the total packet length into the low
             // six, so the length never exceeds 63.
-            PacketType packetType = (PacketType)(byte)(bytes[3] & 0b11000000);
-            int packetLength = (bytes[3] & (byte) 0b00111111);
+            PacketType packetType = (PacketType)(bytes[3] & 0b11000000);
+            int packetLength = bytes[3] & 0b00111111;
             Command command = Command.Get(bytes[4]);
             // The sixth byte is read as a subcommand only when the command isn't Ack and the
             // stated length leaves room for it; otherwise the header stays at 5 bytes.
