@@ -29,8 +29,7 @@ namespace RennoRo.Sdk.LanvaRen
 
         public static PacketId New()
         {
-            var value = RandomByte.Next();
-            return new PacketId(value);
+            return new PacketId(RandomByte.Next());
         }
 
         public static PacketId Unset()
@@ -51,11 +50,9 @@ namespace RennoRo.Sdk.LanvaRen
         /// </summary>
         internal void EnsureId(PacketIdSequence sequence)
         {
-            byte realValue = value ?? 0;
             if (!value.HasValue)
             {
-                realValue = sequence.GetNextId().Value;
-                value = realValue;
+                value = sequence.GetNextId().Value;
             }
         }
 
