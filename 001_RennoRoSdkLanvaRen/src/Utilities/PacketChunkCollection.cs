@@ -28,16 +28,16 @@ namespace RennoRo.Sdk.LanvaRen.Utilities
         /// </summary>
         public byte GetByte(int index)
         {
-            var headerSize = 0;
+            var chunkOffset = 0;
 
             for (var chunkIndex = 0; chunkIndex < dataChunks.Count; chunkIndex++)
             {
-                var chunkStartIndex = index - headerSize;
-                if (chunkStartIndex < dataChunks[chunkIndex].Length)
+                var indexInChunk = index - chunkOffset;
+                if (indexInChunk < dataChunks[chunkIndex].Length)
                 {
-                    return dataChunks[chunkIndex][chunkStartIndex];
+                    return dataChunks[chunkIndex][indexInChunk];
                 }
-                headerSize += dataChunks[chunkIndex].Length;
+                chunkOffset += dataChunks[chunkIndex].Length;
             }
 
             // Reached when the index is past the end of all the buffered data.
@@ -51,13 +51,13 @@ namespace RennoRo.Sdk.LanvaRen.Utilities
         internal byte[][] RemoveChunksForPacketLength(int dataSize)
         {
             var currentChunkIndex = 0;
-            var remainingDataSize = 0;
+            var removedDataSize = 0;
 
             // This throws if the buffered data is shorter than dataSize, so the caller must check
             // DataSize first.
-            while (remainingDataSize < dataSize)
+            while (removedDataSize < dataSize)
             {
-                remainingDataSize += dataChunks[currentChunkIndex].Length;
+                removedDataSize += dataChunks[currentChunkIndex].Length;
                 currentChunkIndex++;
             }
 
