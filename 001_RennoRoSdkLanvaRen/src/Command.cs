@@ -6,7 +6,7 @@ namespace RennoRo.Sdk.LanvaRen;
 /// Command group of the protocol. SubcommandType names the Enumeration type whose public static
 /// fields list this group's subcommands.
 /// </summary>
-public class Command : Enumeration, System.IEquatable<Command>, System.Collections.Generic.IEqualityComparer<Command>
+public class Command : Enumeration, System.IEquatable<Command>, IEqualityComparer<Command>
 {
 	protected Command(int id, string name, string description, System.Type subcommandType) : base(id, name)
 	{

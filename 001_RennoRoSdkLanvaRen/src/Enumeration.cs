@@ -43,7 +43,7 @@ public abstract class Enumeration : IEquatable<Enumeration>
         return FindItem(typeof(T), item => item.Id == value) as T;
     }
 
-    protected static Enumeration Find(System.Type t, int value)
+    protected static Enumeration Find(Type t, int value)
     {
         return FindItem(t, item => item.Id == value);
     }

@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 /// Raised for a malformed packet header.
 /// </summary>
 [Serializable]
-public class InvalidHeaderException : LanvaRenException, System.Runtime.Serialization.ISerializable
+public class InvalidHeaderException : LanvaRenException, ISerializable
 {
 	public InvalidHeaderException(string message)
 			: base(message)
@@ -19,7 +19,7 @@ public class InvalidHeaderException : LanvaRenException, System.Runtime.Serializ
 	/// <summary>
 	/// Forwards to the inherited Exception serialization and adds no extra fields.
 	/// </summary>
-	void System.Runtime.Serialization.ISerializable.GetObjectData(
+	void ISerializable.GetObjectData(
 			SerializationInfo info,
 			StreamingContext context)
 			=> GetObjectData(info, context);

@@ -8,7 +8,7 @@ using System.Runtime.Serialization;
 /// </summary>
 [Serializable]
 public class NackException : LanvaRenException,
-	System.Runtime.Serialization.ISerializable
+	ISerializable
 {
 	public NackException(NackSubcommand nack)
 		: base("The packet was declined by the device (" +
@@ -38,7 +38,7 @@ public class NackException : LanvaRenException,
 	}
 
 	public NackSubcommand Nack { get; }
-	void System.Runtime.Serialization.ISerializable.GetObjectData(
+	void ISerializable.GetObjectData(
 		SerializationInfo info,
 		StreamingContext context)
 	{

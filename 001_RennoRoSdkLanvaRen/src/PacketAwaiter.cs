@@ -17,7 +17,7 @@ public class PacketAwaiter : IPacketAwaiter
 		this.packetListener = packetListener;
 	}
 
-	public async Task<Packet> WaitFor(Func<Packet, bool> predicate, System.Threading.CancellationToken cancellationToken)
+	public async Task<Packet> WaitFor(Func<Packet, bool> predicate, CancellationToken cancellationToken)
 	{
 		// The handle is disposed after the wait ends, whether it completes, is cancelled or fails.
 		using var handle = new PacketWaitHandle(this.packetListener, predicate);

@@ -9,7 +9,7 @@ public static class PacketAwaiterExtensions
 	public static Task<Packet> WaitForReply(
 		this IPacketAwaiter awaiter,
 		Predicate<Packet> predicate,
-		System.Threading.CancellationToken cancellationToken)
+		CancellationToken cancellationToken)
 	{
 		return awaiter
 			.WaitFor(packet => packet.Type == PacketType.Reply && predicate(packet), cancellationToken);
@@ -18,7 +18,7 @@ public static class PacketAwaiterExtensions
 	public static Task<Packet> WaitForReplyTo(
 		this IPacketAwaiter awaiter,
 		Packet packet,
-		System.Threading.CancellationToken cancellationToken)
+		CancellationToken cancellationToken)
 	{
 			// A READ is answered by a reply with the same subcommand. Any other request expects an
 			// ACK.

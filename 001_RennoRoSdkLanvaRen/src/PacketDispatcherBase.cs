@@ -44,7 +44,7 @@ public abstract class PacketDispatcherBase : IPacketDispatcher
 		}
 	}
 
-	public Task<Packet> SendAndWaitForReply(Packet packet, System.Threading.CancellationToken token)
+	public Task<Packet> SendAndWaitForReply(Packet packet, CancellationToken token)
 	{
 		return this.SendAndWaitForReply(packet, this.ReplyTimeout, token);
 	}
@@ -52,7 +52,7 @@ public abstract class PacketDispatcherBase : IPacketDispatcher
 	public async Task<Packet> SendAndWaitForReply(
 		Packet packet,
 		TimeSpan timeout,
-		System.Threading.CancellationToken token)
+		CancellationToken token)
 	{
 		this.PrepareSend(packet);
 
