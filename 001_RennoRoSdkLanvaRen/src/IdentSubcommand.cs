@@ -22,8 +22,7 @@ namespace RennoRo.Sdk.LanvaRen
                                                  "NAME", new PacketType[] { PacketType.Read,PacketType.Reply });
 
         /// <summary>
-        /// Wire name "ID" is kept as it stands. Renaming the field does not change what goes over
-        /// the wire.
+        /// The device's serial number; its wire name is "ID".
         /// </summary>
         public static readonly IdentSubcommand SerialNumber = new IdentSubcommand(Command.Ident, 0x01,
                                                  "ID", new PacketType[] { PacketType.Read,PacketType.Reply });
