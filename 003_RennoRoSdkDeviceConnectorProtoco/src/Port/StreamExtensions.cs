@@ -33,7 +33,7 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Port
                 cancellationToken.ThrowIfCancellationRequested();
 
                 if (offset == buffer.Length)
-                    Array.Resize(ref buffer, (int)Math.Min((long)size, (long)buffer.Length * 2));
+                    Array.Resize(ref buffer, (int)Math.Min(size, (long)buffer.Length * 2));
 
                 var bytesRead = await stream.ReadAsync(buffer, offset, buffer.Length - offset, cancellationToken).ConfigureAwait(false);
 

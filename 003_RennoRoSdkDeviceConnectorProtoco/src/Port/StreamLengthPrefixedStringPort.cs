@@ -109,7 +109,7 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Port
         /// </summary>
         public void Dispose()
         {
-            ((IDisposable)this.mutex).Dispose();
+            this.mutex.Dispose();
         }
     }
 }

@@ -35,14 +35,14 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Serializer
             // A one-byte array is written as a bare number, so [5] and 5 read back identically.
             if (data.Length == 1)
             {
-                writer.WriteNumberValue((int)data[0]);
+                writer.WriteNumberValue(data[0]);
             }
             else
             {
                 writer.WriteStartArray();
                 for (int i = 0; i < data.Length; i++)
                 {
-                    writer.WriteNumberValue((int)data[i]);
+                    writer.WriteNumberValue(data[i]);
                 }
                 writer.WriteEndArray();
             }
