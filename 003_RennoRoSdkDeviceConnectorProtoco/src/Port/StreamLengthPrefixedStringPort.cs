@@ -83,7 +83,7 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Port
                 // three more bytes are read to complete it.
                 if (HasUtf8BomPrefix(lengthBytes))
                 {
-                    var extraBytes = await input.ReadExactlyAsync(3, cancellationToken).ConfigureAwait(false);
+                    var extraBytes = await input.ReadExactlyAsync(Utf8Bom.Length, cancellationToken).ConfigureAwait(false);
 
                     // Shifts the surviving length byte to the front, then fills bytes 1 to 3 from
                     // the extra read.
@@ -98,7 +98,7 @@ namespace RennoRo.Sdk.DeviceConnector.Protocol.Port
 
         private static bool HasUtf8BomPrefix(byte[] bytes)
         {
-            return bytes.Length >= 3 &&
+            return bytes.Length >= Utf8Bom.Length &&
                    bytes[0] == Utf8Bom[0] &&
                    bytes[1] == Utf8Bom[1] &&
                    bytes[2] == Utf8Bom[2];
