@@ -21,7 +21,7 @@ namespace RennoRo.Sdk
 		/// <summary>Subscribes now and replays the latest value.</summary>
 		public static IObservable<T> StartReplay<T>(this IObservable<T> source) => source.ShareReplayHot();
 
-		public static IObservable<Unit> Noop<T>(this IObservable<T> source) => source.Select(_ => Unit.Default);
+		public static IObservable<Unit> ToUnit<T>(this IObservable<T> source) => source.Select(_ => Unit.Default);
 
 		public static IObservable<T> WhereNotNull<T>(this IObservable<T?> source) where T : class
 			=> source.Where(item => item is not null).Select(item => item!);

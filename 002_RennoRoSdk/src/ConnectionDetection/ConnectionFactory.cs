@@ -225,7 +225,7 @@ internal class ConnectionFactory : IConnectionFactory
         return _transport.DeviceConnectorEvents
             .OfType<EventDetach>()
             .Where(jsonEvent => jsonEvent.Id == transportId)
-            .Noop()
+            .ToUnit()
             .Take(1)
             .ShareReplayHot(-1);
     }

@@ -20,7 +20,7 @@ internal sealed class RootConnectionDisconnectMonitor : IDisconnectMonitor
             .OfType<EventDetach>()
             .Where(detach => detach.Id == transportId)
             .Take(1)
-            .Noop()
+            .ToUnit()
             .Do(_ => IsDisconnected = true)
             .ShareReplayHot();
     }
@@ -38,7 +38,7 @@ internal sealed class ChildConnectionDisconnectMonitor : IDisconnectMonitor
     public ChildConnectionDisconnectMonitor(IConnectionInternal parent, IPowerModeChangeDetector powerModeChangeDetector, Address address)
     {
         var detachEvents = parent.TryGetChannel<IDefaultGnpChannel>(out var parentGnp)
-            ? parentGnp.Events.Where(packet => packet.Subcommand == (Subcommand)DeviceSubcommand.DetachEvent).Noop()
+            ? parentGnp.Events.Where(packet => packet.Subcommand == (Subcommand)DeviceSubcommand.DetachEvent).ToUnit()
             : Observable.Never<Unit>();
 
         Disconnect = parent.OnDisconnect

@@ -21,9 +21,9 @@ internal class PowerModeChangeDetector(ITransport transport) : IPowerModeChangeD
     public IObservable<Unit> WhenIsSuspended { get; } = transport.DeviceConnectorEvents
         .OfType<EventPowerModeChange>()
         .Where(x => x.PowerMode == PowerMode.Suspend)
-        .Noop();
+        .ToUnit();
     public IObservable<Unit> WhenIsResumed { get; } = transport.DeviceConnectorEvents
         .OfType<EventPowerModeChange>()
         .Where(x => x.PowerMode == PowerMode.Resume)
-        .Noop();
+        .ToUnit();
 }

@@ -80,7 +80,7 @@ internal sealed class Device : IDevice
         // ends the source through TakeUntil, so later connections with this id are not added.
         this.OnDisconnect = this.ConnectionRemoved.Where(_ => this.connections.IsEmpty)
             .Take(1)
-            .Noop()
+            .ToUnit()
             .Do(_ =>
             {
                 if (!this.disposed) this.disconnectSubject.OnNext(Unit.Default);

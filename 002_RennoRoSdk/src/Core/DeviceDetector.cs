@@ -50,7 +50,7 @@ internal sealed class DeviceDetector : IDeviceDetector
         // emitted, including when there were none.
         this.InitialScanComplete = preScan
             .LastOrDefaultAsync()
-            .Noop()
+            .ToUnit()
             .StartReplay();
     }
 

@@ -27,7 +27,7 @@ internal sealed class TeardownHandler : ITeardownHandler, IDisposable
         this.logger = logger;
         // Skip(1) drops the initial false, so subscribers are notified only when teardown actually
         // happens.
-        OnTeardown = teardownState.Skip(1).Noop();
+        OnTeardown = teardownState.Skip(1).ToUnit();
     }
 
     public void Dispose()
