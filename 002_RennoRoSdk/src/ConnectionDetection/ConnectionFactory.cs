@@ -193,9 +193,7 @@ internal class ConnectionFactory : IConnectionFactory
                 filter: p => p.Source != Address.Base,
                 map: new DongleAddressRemapper(address));
 
-            var addressByte = (byte)address;
-            var connectionAddress = Address.Get(addressByte);
-            var gnpComChannel = new DefaultGnpChannel(gnpChannel, connectionAddress);
+            var gnpComChannel = new DefaultGnpChannel(gnpChannel, address);
 
             communicationChannels.Add(gnpChannel);
             // All GNP communication needs to go through this channel
@@ -203,7 +201,7 @@ internal class ConnectionFactory : IConnectionFactory
 
             // Fails with whatever the read or the length check throws, so a child that does not
             // answer prevents its connection from being created.
-            deviceType = await GetDeviceType(gnpChannel.WithRetry(), connectionAddress);
+            deviceType = await GetDeviceType(gnpChannel.WithRetry(), address);
         }
 
         // Create the child connection

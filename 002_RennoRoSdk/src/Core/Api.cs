@@ -97,8 +97,7 @@ namespace RennoRo.Sdk.Core
 		
 		public async Task<SemanticVersion> GetDeviceConnectorVersion()
 		{
-			var deviceConnVersion = await versionProvider.DeviceConnectorVersion.FirstAsync();
-			return deviceConnVersion;
+			return await versionProvider.DeviceConnectorVersion.FirstAsync();
 		}
 		
 		public async Task Start()

@@ -52,12 +52,10 @@ namespace RennoRo.Sdk.DeviceModeling
 			// than every other device.
 			if (IsBase(device.Type, gnpChannel.Address))
 			{
-				var baseVariant = await ReadBaseVariant(gnpChannel);
-				return baseVariant;
+				return await ReadBaseVariant(gnpChannel);
 			}
 
-			var standardVariant = await ReadStandardVariant(gnpChannel);
-			return standardVariant;
+			return await ReadStandardVariant(gnpChannel);
 		}
 
 		private static async Task<DeviceVariant> ReadBaseVariant(IDefaultGnpChannel gnpChannel)
@@ -66,14 +64,12 @@ namespace RennoRo.Sdk.DeviceModeling
 			{
 				// PrimHsType is tried first. A base that does not support it falls back to the
 				// standard Type read below.
-				var baseVariant = await ReadVariantFromCommand(gnpChannel, IdentSubcommand.PrimHsType);
-				return baseVariant;
+				return await ReadVariantFromCommand(gnpChannel, IdentSubcommand.PrimHsType);
 			}
 			catch (Exception e) when (e is FeatureNotSupportedException
 			                          || e is NackException nack && nack.Nack == NackSubcommand.UnknownSubCmd)
 			{
-				var variant = await ReadStandardVariant(gnpChannel);
-				return variant;
+				return await ReadStandardVariant(gnpChannel);
 			}
 		}
 

@@ -48,8 +48,7 @@ namespace RennoRo.Sdk.ToolsAndHelpers
 
         public byte[] ComputeChecksumBytes(byte[] bytes)
         {
-            var crcBytes = ComputeChecksum(bytes);
-            return UintSerialization.SerializeUint16(crcBytes);
+            return UintSerialization.SerializeUint16(ComputeChecksum(bytes));
         }
     }
 }

@@ -33,9 +33,8 @@ public class DeviceAwaiter : IDeviceAwaiter
         }
 
         // Await the next device to match:
-        var newDevice = await deviceStream;
         // FirstAsync yields the first matching addition and then completes. If DeviceAdded
         // completes without one, the await throws.
-        return newDevice;
+        return await deviceStream;
     }
 }

@@ -133,8 +133,7 @@ internal class CallControl : ICallControl
 
         CheckCallLockNotHeld("Trying to take the call lock, but it is already held!");
 
-        var lockTaken = await callLock.TryTakeCallLock();
-        return lockTaken;
+        return await callLock.TryTakeCallLock();
     }
 
     private void CheckHasDisconnected()

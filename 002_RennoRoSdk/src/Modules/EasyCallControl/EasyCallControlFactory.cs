@@ -70,8 +70,7 @@ public class EasyCallControlFactory : IEasyCallControlFactory
             return new NativeSingleCallControl(connection, channel);
         }
 
-        var usbCallControl = await CreateSingleCallControlOverUsb(device, initialState);
-        return usbCallControl;
+        return await CreateSingleCallControlOverUsb(device, initialState);
     }
 
     /// <summary>
@@ -145,8 +144,7 @@ public class EasyCallControlFactory : IEasyCallControlFactory
             return new NativeMultiCallControl(logger, connection, channel);
         }
 
-        var usbCallControl = await CreateMultiCallControlOverUsb(device, initialState);
-        return usbCallControl;
+        return await CreateMultiCallControlOverUsb(device, initialState);
     }
 
     /// <summary>
@@ -212,9 +210,8 @@ public class EasyCallControlFactory : IEasyCallControlFactory
     {
         // Native support needs the option enabled and at least one current connection exposing the
         // channel. With the option off (the default), this is always false.
-        var result = device != null
+        return device != null
                      && options.EnableNativeBluetoothCallControl
                      && device.CurrentConnections.Any(c => c.HasChannel<IEasyCallControlChannel>());
-        return result;
     }
 }

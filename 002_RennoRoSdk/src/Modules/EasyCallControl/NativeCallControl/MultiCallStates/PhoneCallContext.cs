@@ -46,8 +46,7 @@ internal sealed class PhoneCallContext : IPhoneCallContext, IMultiPhoneCall
 
     public IPhoneCallContext CreateNewCall()
     {
-        var freeContext = registry.CreateNewIdleCall();
-        return freeContext;
+        return registry.CreateNewIdleCall();
     }
 
     public HeldCall SetStateToOnHold()

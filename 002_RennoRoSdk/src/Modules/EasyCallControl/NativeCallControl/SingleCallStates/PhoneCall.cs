@@ -59,9 +59,7 @@ internal abstract class PhoneCall : ISinglePhoneCall
     protected Task<bool> TransitionToIncomingCall(int ringTimeout)
     {
         var newCall = Context.SetStateToIncomingCall();
-        var result = newCall.StartRinger(ringTimeout);
-
-        return result;
+        return newCall.StartRinger(ringTimeout);
     }
 
     /// <summary>
