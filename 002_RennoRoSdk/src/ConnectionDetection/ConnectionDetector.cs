@@ -129,7 +129,7 @@ internal sealed class ConnectionDetector : IConnectionDetector
 
         if (!dongle.Connection.TryGetChannel<IDefaultGnpChannel>(out var gnpChannel)) return;
         gnpChannel.Events
-            .Where(packet => packet.Subcommand == (Subcommand)DeviceSubcommand.AttachEvent)
+            .Where(packet => packet.Subcommand == DeviceSubcommand.AttachEvent)
             .TakeUntil(dongle.Connection.OnDisconnect)
             .Subscribe(attached => _ = AddChild());
         powerModeChangeDetector.WhenIsResumed

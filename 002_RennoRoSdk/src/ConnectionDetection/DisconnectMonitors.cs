@@ -38,7 +38,7 @@ internal sealed class ChildConnectionDisconnectMonitor : IDisconnectMonitor
     public ChildConnectionDisconnectMonitor(IConnectionInternal parent, IPowerModeChangeDetector powerModeChangeDetector, Address address)
     {
         var detachEvents = parent.TryGetChannel<IDefaultGnpChannel>(out var parentGnp)
-            ? parentGnp.Events.Where(packet => packet.Subcommand == (Subcommand)DeviceSubcommand.DetachEvent).ToUnit()
+            ? parentGnp.Events.Where(packet => packet.Subcommand == DeviceSubcommand.DetachEvent).ToUnit()
             : Observable.Never<Unit>();
 
         Disconnect = parent.OnDisconnect

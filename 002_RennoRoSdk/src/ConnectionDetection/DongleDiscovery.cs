@@ -25,7 +25,7 @@ internal static class DongleDiscovery
             return false;
 
         IConnectableObservable<bool> attachEvents = gnpChannel.Events
-            .Where(p => p.Subcommand == (Subcommand)DeviceSubcommand.AttachEvent)
+            .Where(p => p.Subcommand == DeviceSubcommand.AttachEvent)
             .Timeout(childDiscoveryPatience)
             .Select(_ => true)
             .Catch<bool, TimeoutException>(ex => Observable.Return(false))

@@ -54,14 +54,14 @@ namespace RennoRo.Sdk.Core
         {
             return HashCodeGenerator.CombineHashCodes(new int[]
             {
-                IsChild.GetHashCode(), EqualityComparer<string>.Default.GetHashCode(TransportId), EqualityComparer<RootConnectionId>.Default.GetHashCode(parentId), ((Enumeration) gnpAddress).GetHashCode()
+                IsChild.GetHashCode(), EqualityComparer<string>.Default.GetHashCode(TransportId), EqualityComparer<RootConnectionId>.Default.GetHashCode(parentId), gnpAddress.GetHashCode()
             });
         }
 
         public override string ToString() {
             // Formats the address id as two hex digits, for example an address id of 5 on
             // transport "usb1" gives "0x05@usb1".
-            return $"0x{(((Enumeration)gnpAddress).Id):X2}@{TransportId}";
+            return $"0x{gnpAddress.Id:X2}@{TransportId}";
         }
     }
 }

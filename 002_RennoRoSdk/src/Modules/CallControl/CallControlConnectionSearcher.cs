@@ -62,7 +62,7 @@ internal class CallControlConnectionSearcher : ICallControlConnectionSearcher
     private static bool SupportsCallControlOverHid(IConnection connection)
     {
         return connection.TryGetChannel<IHidIOChannel>(out var hidChannel)
-               && CallControlDescriptors.Any(usage => hidChannel!.ContainsUsage(usage.Item1, usage.Item2));
+               && CallControlDescriptors.Any(usage => hidChannel.ContainsUsage(usage.Item1, usage.Item2));
     }
 
     /// <summary>

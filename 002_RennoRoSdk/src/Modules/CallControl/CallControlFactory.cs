@@ -49,7 +49,7 @@ public class CallControlFactory : ICallControlFactory
 
         var deviceCallLock = new DeviceCallLock(new ConnectionCallLock(transport), device, connectionToUse, logger);
 
-        var hidChannel = connectionToUse.GetChannel<IHidIOChannel>()!;
+        var hidChannel = connectionToUse.GetChannel<IHidIOChannel>();
 
         // The default telephony feature is set here only when FenlarioDirect is not detected.
         if (!fenlarioDirectDetected)

@@ -121,11 +121,11 @@ internal abstract class EasyCallControlBase : IEasyCallControlBase
             await callStateController.StartCall(SignalSource.Softphone);
         }
 
-        var muteState = (uint) (muted ? Types.MuteState.Muted : Types.MuteState.Unmuted);
-        await callStateController.SetMute((Types.MuteState)muteState, SignalSource.Softphone);
+        var muteState = muted ? Types.MuteState.Muted : Types.MuteState.Unmuted;
+        await callStateController.SetMute(muteState, SignalSource.Softphone);
 
-        var holdState = (uint) (onHold ? HoldState.OnHold : HoldState.NotOnHold);
-        await callStateController.SetHold((HoldState)holdState, SignalSource.Softphone);
+        var holdState = onHold ? HoldState.OnHold : HoldState.NotOnHold;
+        await callStateController.SetHold(holdState, SignalSource.Softphone);
     }
 
     public abstract Task StartCall();
