@@ -26,7 +26,7 @@ namespace RennoRo.Sdk.Core
 		private readonly IDisposable eventSubscription;
 		private readonly VersionProvider versionProvider;
 
-		private readonly IDeviceDetector theDeviceDetector;
+		private readonly IDeviceDetector deviceDetector;
 		private readonly System.Collections.Generic.ICollection<IBackgroundService> backgroundServices;
 		private bool isDisposed;
 		private readonly RennoRo.Sdk.Comm.IDeviceConnectorFeatureSwitchBoard featureSwitchBoard;
@@ -40,9 +40,9 @@ namespace RennoRo.Sdk.Core
 
 		public IObservable<System.Collections.Generic.List<IDevice>> DeviceList { get; }
 
-		public System.Collections.Generic.List<IDevice> CurrentDevices => theDeviceDetector.GetValue();
+		public System.Collections.Generic.List<IDevice> CurrentDevices => deviceDetector.GetValue();
 
-		public IObservable<Unit> InitialScanComplete => theDeviceDetector.InitialScanComplete;
+		public IObservable<Unit> InitialScanComplete => deviceDetector.InitialScanComplete;
 
 		public event EventHandler? FatalError;
 
@@ -65,7 +65,7 @@ namespace RennoRo.Sdk.Core
 			// list.
 			DeviceList = deviceDetector.ItemList.Select(devices => devices.ToList()).ObserveOn(scheduler);
 
-			theDeviceDetector = deviceDetector;
+			this.deviceDetector = deviceDetector;
 
 			// Built before the VersionProvider, which takes ReadyEvents as its input.
 			ReadyEvents        = GetReadyEvents(Transport).ObserveOn(scheduler);
@@ -128,7 +128,7 @@ namespace RennoRo.Sdk.Core
 			Transport.FatalError -= Transport_FatalError;
 
 			Transport.Dispose();
-			theDeviceDetector.Dispose();
+			deviceDetector.Dispose();
 
 			foreach (var backgroundService in backgroundServices) backgroundService.Dispose();
 		}

@@ -74,10 +74,10 @@ internal sealed class PhoneCallRegistry : IDisposable
     public static string GenerateCallId() => Guid.NewGuid().ToString();
 
 
-    internal IMultiPhoneCall Find(string holdCallId)
+    internal IMultiPhoneCall Find(string callId)
     {
         // Returns null when the id is unknown.
-        phoneCalls.TryGetValue(holdCallId, out var call);
+        phoneCalls.TryGetValue(callId, out var call);
         return call;
     }
 

@@ -119,9 +119,9 @@ internal abstract class PhoneCall : IMultiPhoneCall
     {
         var newCallContext = Context.CreateNewCall();
 
-        var idleState = newCallContext.SetStateToActiveCall();
+        var activeCall = newCallContext.SetStateToActiveCall();
 
-        CallControlChannel.StartCall(idleState.CallId);
+        CallControlChannel.StartCall(activeCall.CallId);
         // Unmutes on every new call, as the single-call path does.
         CallControlChannel.Unmute();
 
@@ -132,6 +132,6 @@ internal abstract class PhoneCall : IMultiPhoneCall
             MuteState = MuteState.Unmuted
         });
 
-        return idleState.CallId;
+        return activeCall.CallId;
     }
 }

@@ -89,7 +89,7 @@ internal sealed class PhoneCallContext : IPhoneCallContext, IMultiPhoneCall
     }
 
 
-    #region ISinglePhoneCall members
+    #region IMultiPhoneCall members
 
     public string CallId => phoneCallState.CallId;
     public bool HasIncomingCall => registry.HasIncomingCall;

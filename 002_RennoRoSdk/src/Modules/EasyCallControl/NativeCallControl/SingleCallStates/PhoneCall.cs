@@ -124,12 +124,12 @@ internal abstract class PhoneCall : ISinglePhoneCall
     /// </summary>
     protected string StartNewCall()
     {
-        var idleState = Context.SetStateToActiveCall();
+        var activeCall = Context.SetStateToActiveCall();
 
-        CallControlChannel.StartCall(idleState.CallId);
+        CallControlChannel.StartCall(activeCall.CallId);
         OnCallStarted();
 
-        return idleState.CallId;
+        return activeCall.CallId;
     }
 
     protected static string CreateNewCallId()
