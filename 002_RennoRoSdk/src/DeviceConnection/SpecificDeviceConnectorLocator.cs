@@ -28,7 +28,7 @@ namespace RennoRo.Sdk.DeviceConnection
 			string commandLineArguments = string.IsNullOrWhiteSpace(config.DeviceConnectorArguments) ? string.Empty : Environment.ExpandEnvironmentVariables(config.DeviceConnectorArguments);
 
 			if (config.EnableBluetoothClassic)
-				commandLineArguments += " --" + "enable-classic-bt";
+				commandLineArguments += " --enable-classic-bt";
 
 			return commandLineArguments;
 		}

@@ -14,7 +14,6 @@ namespace RennoRo.Sdk.ToolsAndHelpers
 
         public HashCodeGenerator(int seed) : this(seed, -1521134295)
         {
-            this.seed = seed;
         }
 
         public int CombineHashCodes(params int[] parts)

@@ -57,7 +57,7 @@ internal sealed class TeardownHandler : ITeardownHandler, IDisposable
 
     public void CheckActive()
     {
-        if (tornDown) throw new SdkUsageException("Inactive instance. Either device disconnected or teardown was " + "" +
+        if (tornDown) throw new SdkUsageException("Inactive instance. Either device disconnected or teardown was " +
                                                   "called. Create new EasyCallControl instance to continue usage.");
     }
 }

@@ -100,7 +100,7 @@ internal abstract class PhoneCall : IMultiPhoneCall
             OngoingCalls = 0,
             MuteState = MuteState.NoOngoingCalls,
             HoldState = HoldState.NoOngoingCalls
-        });;
+        });
     }
 
     public abstract void Mute();
