@@ -62,9 +62,8 @@ namespace RennoRo.Sdk.DeviceConnection
 		public async Task<string> ReadErrorAsync()
 		{
 			if (_stdErr is null) return string.Empty;
-			string? errLine = await _stdErr.ReadLineAsync();
 
-			return errLine ?? string.Empty;
+			return await _stdErr.ReadLineAsync() ?? string.Empty;
 		}
 
 		/// <summary>
