@@ -46,8 +46,7 @@ internal sealed class PhoneCallContext : IPhoneCallContext, IMultiPhoneCall
 
     public IPhoneCallContext CreateNewCall()
     {
-        var freeContext = registry.CreateNewIdleCall();
-        return freeContext;
+        return registry.CreateNewIdleCall();
     }
 
     public HeldCall SetStateToOnHold()
@@ -90,7 +89,7 @@ internal sealed class PhoneCallContext : IPhoneCallContext, IMultiPhoneCall
     }
 
 
-    #region ISinglePhoneCall members
+    #region IMultiPhoneCall members
 
     public string CallId => phoneCallState.CallId;
     public bool HasIncomingCall => registry.HasIncomingCall;

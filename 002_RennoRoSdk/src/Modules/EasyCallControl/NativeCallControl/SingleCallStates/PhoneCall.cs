@@ -59,9 +59,7 @@ internal abstract class PhoneCall : ISinglePhoneCall
     protected Task<bool> TransitionToIncomingCall(int ringTimeout)
     {
         var newCall = Context.SetStateToIncomingCall();
-        var result = newCall.StartRinger(ringTimeout);
-
-        return result;
+        return newCall.StartRinger(ringTimeout);
     }
 
     /// <summary>
@@ -126,12 +124,12 @@ internal abstract class PhoneCall : ISinglePhoneCall
     /// </summary>
     protected string StartNewCall()
     {
-        var idleState = Context.SetStateToActiveCall();
+        var activeCall = Context.SetStateToActiveCall();
 
-        CallControlChannel.StartCall(idleState.CallId);
+        CallControlChannel.StartCall(activeCall.CallId);
         OnCallStarted();
 
-        return idleState.CallId;
+        return activeCall.CallId;
     }
 
     protected static string CreateNewCallId()
