@@ -81,9 +81,9 @@ class GnpOperationCompiler : ICompiler<IOperation>
     /// </summary>
     GnpEvent CreateEvent(JsonObject json, ICompiler<IByteConverter> converterCompiler)
     {
-        var subcommandId = (byte)json["subcommand"].GetValue<byte>();
-        var subcommandCommand = Command.Get((byte)json["command"].GetValue<byte>());
-        var subcommand = subcommandCommand.GetSubcommand(subcommandId);
+        var subcommandId = json["subcommand"].GetValue<byte>();
+        var command = Command.Get(json["command"].GetValue<byte>());
+        var subcommand = command.GetSubcommand(subcommandId);
         var address = json.GetValueOrDefault("address", null)?.ToGnpAddress();
 
         return new GnpEvent(logger,
@@ -115,10 +115,9 @@ class GnpOperationCompiler : ICompiler<IOperation>
     /// </summary>
     static Subcommand ReadSubcommand(JsonObject json)
     {
-        var address = (byte)json["command"].GetValue<int>();
-        var subcommand = (byte)json["subcommand"].GetValue<int>();
-        var subcommandCommand = Command.Get(address);
-        var subcommand1 = subcommandCommand.GetSubcommand(subcommand);
-        return subcommand1;
+        var commandId = (byte)json["command"].GetValue<int>();
+        var subcommandId = (byte)json["subcommand"].GetValue<int>();
+        var command = Command.Get(commandId);
+        return command.GetSubcommand(subcommandId);
     }
 }
