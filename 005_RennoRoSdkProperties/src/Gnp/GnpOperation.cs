@@ -14,11 +14,10 @@ abstract class GnpOperation : IOperation
                            JsonNode srcJson)
     {
         this.Subcommand = subcommand;
-        GnpAddress = address;
         Convert = convert;
         this.SrcJson = srcJson;
 
-        // Replaces the address assigned above with the address looked up from its byte value.
+        // Looks the address up by its byte value.
         this.GnpAddress = address != null
                             ? Address.Get((byte)address)
                             : null;
@@ -39,8 +38,8 @@ abstract class GnpOperation : IOperation
     public Subcommand Subcommand { get; }
     protected Address GnpAddress { get; }
 
-    public byte Command => (byte)Subcommand.Command.Id;
-    public byte SubCommand => (byte)Subcommand.Id;
+    public byte CommandId => (byte)Subcommand.Command.Id;
+    public byte SubcommandId => (byte)Subcommand.Id;
     /// <summary>
     /// Only operations aimed at an explicit address retry on a negative acknowledgement.
     /// </summary>
