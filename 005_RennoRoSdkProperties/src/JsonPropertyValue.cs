@@ -22,19 +22,19 @@ public class JsonPropertyValue : PropertyValue
     {
         // Compares node references, so two wrappers with equal JSON content but different node
         // instances are not equal.
-        return other is JsonPropertyValue otherValue && ((object)otherValue.Value).Equals(Value);
+        return other is JsonPropertyValue otherValue && otherValue.Value.Equals(Value);
     }
 
     /// <inheritdoc />
     public override int GetHashCode()
     {
         // Reference-based, so it stays consistent with Equals.
-        return ((object)Value).GetHashCode();
+        return Value.GetHashCode();
     }
     
     /// <inheritdoc />
     public override string ToString()
     {
-        return ((object)Value).ToString();
+        return Value.ToString();
     }
 }
