@@ -16,15 +16,15 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
         private readonly string thenVarName;
         private readonly string elseVarName;
         private readonly string output;
-        private readonly JsonNode defintion;
+        private readonly JsonNode definition;
 
-        public AssignIfOperation(string condition, string thenVarName, string elseVarName, string output, JsonNode defintion )
+        public AssignIfOperation(string condition, string thenVarName, string elseVarName, string output, JsonNode definition )
         {
             this.condition = condition;
             this.thenVarName = thenVarName;
             this.elseVarName = elseVarName;
             this.output = output;
-            this.defintion = defintion;
+            this.definition = definition;
         }
 
         public IEnumerable<IOperation> Flatten() => new[] { this };
@@ -33,12 +33,12 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
         {
             // All three variables are fetched before branching, so a missing variable fails even
             // when its branch would not be taken.
-            var cond = ctx.GetMandatory(condition, defintion );
-            var then = ctx.GetMandatory(thenVarName, defintion );
-            var @else = ctx.GetMandatory(elseVarName, defintion);
+            var cond = ctx.GetMandatory(condition, definition );
+            var then = ctx.GetMandatory(thenVarName, definition );
+            var @else = ctx.GetMandatory(elseVarName, definition);
 
             // The chosen node is stored without cloning, so output and source share the same node.
-            if ( cond.GetVariableAs<bool>( defintion ) ) ctx[output] = then;
+            if ( cond.GetVariableAs<bool>( definition ) ) ctx[output] = then;
             else ctx[output] = @else;
 
             return Observable.Return( ctx );

@@ -14,19 +14,19 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
     {
         private readonly string compare;
         private readonly string compareTo;
-        private readonly JsonNode defintion;
+        private readonly JsonNode definition;
 
-        public EqualityComparer( string compare, string compareTo, JsonNode defintion )
+        public EqualityComparer( string compare, string compareTo, JsonNode definition )
         {
             this.compare = compare;
             this.compareTo = compareTo;
-            this.defintion = defintion;
+            this.definition = definition;
         }
 
         public bool IsSatisfiedIn( Context ctx )
         {
-            var left = ctx.GetMandatory( compare, defintion );
-            var right = ctx.GetMandatory( compareTo, defintion );
+            var left = ctx.GetMandatory( compare, definition );
+            var right = ctx.GetMandatory( compareTo, definition );
 
             var leftKind = left.GetValueKind();
             var rightKind = right.GetValueKind();
