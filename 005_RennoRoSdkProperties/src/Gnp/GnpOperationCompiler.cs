@@ -48,7 +48,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         var op = new GnpRead(subcommand,
                              address,
                              json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                             json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                             json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
 
         // An optional "requestConvert" turns a context variable into the read request payload;
         // "inputName" defaults to "return".
@@ -72,7 +72,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         return new GnpWrite(subcommand,
                 address,
                 json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
     }
 
     /// <summary>
@@ -89,9 +89,9 @@ class GnpOperationCompiler : ICompiler<IOperation>
         return new GnpEvent(logger,
                             subcommand,
                             address,
-                            json.GetValueOrDefault("firstOnly", (JsonNode)false).GetValue<bool>(),
+                            json.GetValueOrDefault("firstOnly", false).GetValue<bool>(),
                             json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                            json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(),
+                            json.GetValueOrDefault("variableName", "return").GetValue<string>(),
                             json.MapOrDefault("knownBadPayloadConverts", converts =>
                             {
                                 return converterCompiler.CompileRange(converts.AsArray()).ToArray();
@@ -107,7 +107,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         return new GnpSendEvent(subcommand,
                 address,
                 json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ class HidOperationCompiler : SwitchCompiler<IOperation>
         // "return".
         return new HidEventOperation(usages,
                                      json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new Converters.EmptyByteConverter()),
-                                     json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>());
+                                     json.GetValueOrDefault("variableName", "return").GetValue<string>());
     }
     /// <summary>
     /// Created on first access and then reused; the null check is not synchronised.
