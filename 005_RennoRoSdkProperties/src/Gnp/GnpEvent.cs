@@ -75,7 +75,7 @@ class GnpEvent : GnpOperation
         }
         catch (Exception ex)
         {
-            logger?.Write($"Failed to deserialize event payload for {Subcommand}:{Environment.NewLine}{ex}", Core.Types.LogLevel.Warning, Core.Types.StackLayer.BL);
+            logger?.Write($"Failed to deserialize event payload for {Subcommand}:{Environment.NewLine}{ex}", LogLevel.Warning, StackLayer.BL);
             return null;
         }
     }

@@ -37,7 +37,7 @@ namespace RennoRo.Sdk.Properties.NonDeviceOperations
 
             ctx[outputVariableName] = Concat( first, second );
 
-            return Observable.Return<Context>( ctx );
+            return Observable.Return( ctx );
         }
 
         private static string GetJsonType( JsonNode node ) => node.GetValueKind().ToString().ToLower( System.Globalization.CultureInfo.InvariantCulture );
