@@ -48,7 +48,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         var op = new GnpRead(subcommand,
                              address,
                              json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                             json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                             json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
 
         // An optional "requestConvert" turns a context variable into the read request payload;
         // "inputName" defaults to "return".
@@ -72,7 +72,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         return new GnpWrite(subcommand,
                 address,
                 json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
     }
 
     /// <summary>
@@ -81,17 +81,17 @@ class GnpOperationCompiler : ICompiler<IOperation>
     /// </summary>
     GnpEvent CreateEvent(JsonObject json, ICompiler<IByteConverter> converterCompiler)
     {
-        var subcommandId = (byte)json["subcommand"].GetValue<byte>();
-        var subcommandCommand = Command.Get((byte)json["command"].GetValue<byte>());
-        var subcommand = subcommandCommand.GetSubcommand(subcommandId);
+        var subcommandId = json["subcommand"].GetValue<byte>();
+        var command = Command.Get(json["command"].GetValue<byte>());
+        var subcommand = command.GetSubcommand(subcommandId);
         var address = json.GetValueOrDefault("address", null)?.ToGnpAddress();
 
         return new GnpEvent(logger,
                             subcommand,
                             address,
-                            json.GetValueOrDefault("firstOnly", (JsonNode)false).GetValue<bool>(),
+                            json.GetValueOrDefault("firstOnly", false).GetValue<bool>(),
                             json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                            json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(),
+                            json.GetValueOrDefault("variableName", "return").GetValue<string>(),
                             json.MapOrDefault("knownBadPayloadConverts", converts =>
                             {
                                 return converterCompiler.CompileRange(converts.AsArray()).ToArray();
@@ -107,7 +107,7 @@ class GnpOperationCompiler : ICompiler<IOperation>
         return new GnpSendEvent(subcommand,
                 address,
                 json.MapOrDefault("convert", conv => converterCompiler.Compile(conv), new EmptyByteConverter()),
-                json.GetValueOrDefault("variableName", (JsonNode)"return").GetValue<string>(), json);
+                json.GetValueOrDefault("variableName", "return").GetValue<string>(), json);
     }
 
     /// <summary>
@@ -115,10 +115,9 @@ class GnpOperationCompiler : ICompiler<IOperation>
     /// </summary>
     static Subcommand ReadSubcommand(JsonObject json)
     {
-        var address = (byte)json["command"].GetValue<int>();
-        var subcommand = (byte)json["subcommand"].GetValue<int>();
-        var subcommandCommand = Command.Get(address);
-        var subcommand1 = subcommandCommand.GetSubcommand(subcommand);
-        return subcommand1;
+        var commandId = (byte)json["command"].GetValue<int>();
+        var subcommandId = (byte)json["subcommand"].GetValue<int>();
+        var command = Command.Get(commandId);
+        return command.GetSubcommand(subcommandId);
     }
 }
