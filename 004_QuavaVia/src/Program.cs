@@ -25,7 +25,7 @@ public static class Program
             .AddSingleton<IOutputWriter, OutputWriter>()
             .AddSingleton<IGlobalOptions, GlobalOptions>()
             .AddSingleton<ISdkService, SdkService>()
-            .AddSingleton<ITrackingService, QuameRia>()
+            .AddSingleton<ITrackingService, TrackingService>()
             .AddSingleton<ICorrelationIdProvider, CorrelationIdProvider>()
             .AddSingleton<IInstalledVersionProvider, InstalledVersionProvider>()
             .AddSingleton<IFirmwareUpdater>(services => new CommandLineFirmwareUpdater(services.GetRequiredService<IOutputWriter>(), CreateFirmwareUpdaterPlatformOptions()))

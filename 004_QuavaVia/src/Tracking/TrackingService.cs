@@ -10,7 +10,7 @@ namespace QuavaVia.Tracking;
 /// Sends events through the static Serilog logger and flushes them once on exit within a fixed time
 /// budget.
 /// </summary>
-public class QuameRia : ITrackingService
+public class TrackingService : ITrackingService
 {
     private readonly ICorrelationIdProvider correlationIdProvider;
     private readonly IInstalledVersionProvider installedVersionProvider;
@@ -23,7 +23,7 @@ public class QuameRia : ITrackingService
     private int flushStarted;
     private long flushStartTimestamp;
 
-    public QuameRia(
+    public TrackingService(
         ICorrelationIdProvider correlationIdProvider,
         IInstalledVersionProvider installedVersionProvider) : this(
         correlationIdProvider,
@@ -37,7 +37,7 @@ public class QuameRia : ITrackingService
 
     private readonly ManualResetEventSlim flushFinished = new(false);
 
-    internal QuameRia(
+    internal TrackingService(
         ICorrelationIdProvider correlationIdProvider,
         IInstalledVersionProvider installedVersionProvider,
         TimeSpan flushBudget,
