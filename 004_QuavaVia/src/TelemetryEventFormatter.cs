@@ -8,7 +8,7 @@ namespace QuavaVia;
 /// <summary>
 /// Writes one JSON object per event shaped as Name, Properties and Metrics.
 /// </summary>
-public sealed class SolveLio : ITextFormatter
+public sealed class TelemetryEventFormatter : ITextFormatter
 {
     /// <summary>
     /// Null naming policy keeps C# property casing, giving "Name", not "name".

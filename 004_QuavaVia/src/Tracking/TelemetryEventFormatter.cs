@@ -9,7 +9,7 @@ namespace QuavaVia.Tracking;
 /// Writes one JSON object per event with eventName, properties and metrics; events lacking a
 /// non-blank string EventName produce no output.
 /// </summary>
-public sealed class SolveLio : ITextFormatter
+public sealed class TelemetryEventFormatter : ITextFormatter
 {
     private static readonly JsonSerializerOptions JsonOptions = new()
     {
