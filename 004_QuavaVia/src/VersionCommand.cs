@@ -157,12 +157,12 @@ public class VersionCommand : ICommandModule
         }
 
         WriteVersionStatusLines(installedVersion, latestVersionPin, isUpToDate, definitions);
-        outputWriter.WriteData("CLI Versions", AllVersionsColumns, versionRows);
+        outputWriter.WriteData(CliVersionsHeading, AllVersionsColumns, versionRows);
         if (definitionRows.Count > 0)
         {
             // Text mode keeps only the first three definition columns (version, minCliVersion,
             // released), trimming each row to match.
-            outputWriter.WriteData("Definition Versions", AllDefinitionsColumns[..AllDefinitionsTextColumnCount], definitionRows.Select(row => new TableRow(row.Values[..AllDefinitionsTextColumnCount])));
+            outputWriter.WriteData(DefinitionVersionsHeading, AllDefinitionsColumns[..AllDefinitionsTextColumnCount], definitionRows.Select(row => new TableRow(row.Values[..AllDefinitionsTextColumnCount])));
         }
     }
 
