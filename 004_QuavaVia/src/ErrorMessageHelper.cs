@@ -42,13 +42,13 @@ namespace QuavaVia
             { 29, "The battery level of the device is too low for an Over-the-Air update." },
             { 30, "The device could not be updated Over-the-Air. Please connect a USB cable." },
             { 31, "The device does not support firmware update." },
-            { 32, "Not used on the Windows platform." },
-            { 33, "Not used on the Windows platform." },
-            { 34, "Not used on the Windows platform." },
+            { 32, NotUsedOnWindowsPlatform },
+            { 33, NotUsedOnWindowsPlatform },
+            { 34, NotUsedOnWindowsPlatform },
             { 35, "The provided device identification parameters are in conflict with each other." },
             { 36, "Multiple devices match the provided device identification parameters." },
             { 37, "Firmware update of the device is not supported on ARM processor." },
-            { 38, "Not used on the Windows platform." },
+            { 38, NotUsedOnWindowsPlatform },
             { 39, "Could not create log file in specified directory." },
             { 40, "The device is currently busy in a call or streaming. Firmware update aborted." },
             { 41, "Firmware update was canceled as the USB mass storage device could not be detected." },
@@ -58,7 +58,7 @@ namespace QuavaVia
         };
 
         /// <summary>
-        /// This constant matches the text of codes 32, 33, 34 and 38 but is not referenced by Get.
+        /// The text of codes 32, 33, 34 and 38.
         /// </summary>
         private const string NotUsedOnWindowsPlatform = "Not used on the Windows platform.";
 
