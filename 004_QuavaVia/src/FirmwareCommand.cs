@@ -17,7 +17,7 @@ namespace QuavaVia
     {
         private const string FirmwareUpdateCommandName = "firmware update";
         private readonly ITrackingService trackingService;
-        private readonly IFirmwareUpdater fwuUpdater;
+        private readonly IFirmwareUpdater firmwareUpdater;
         private readonly IOutputWriter outputWriter;
         private readonly ISdkService sdk;
         private readonly IFirmwareDownloader firmwareDownloader;
@@ -27,13 +27,13 @@ namespace QuavaVia
         private readonly HttpClient httpClient = new HttpClient() { Timeout = TimeSpan.FromMinutes(10) };
 
         public FirmwareCommand(
-            IFirmwareUpdater fwuUpdater,
+            IFirmwareUpdater firmwareUpdater,
             ITrackingService trackingService,
             IOutputWriter outputWriter,
             ISdkService sdk,
             IFirmwareDownloader firmwareDownloader)
         {
-            this.fwuUpdater = fwuUpdater;
+            this.firmwareUpdater = firmwareUpdater;
             this.trackingService = trackingService;
             this.outputWriter = outputWriter;
             this.sdk = sdk;
@@ -176,7 +176,7 @@ namespace QuavaVia
 
             // With no updater configured, the command returns after validation and writes nothing
             // more.
-            if (fwuUpdater == null)
+            if (firmwareUpdater == null)
             {
                 return;
             }
@@ -206,7 +206,7 @@ namespace QuavaVia
             // The SDK is shut down before the updater runs, so no SDK calls should follow in this
             // handler.
             sdk.Shutdown();
-            var exitCode = fwuUpdater.UpdateFirmware(validPid, path, regionCode, languageCode, tuneRegionCode, logConfig);
+            var exitCode = firmwareUpdater.UpdateFirmware(validPid, path, regionCode, languageCode, tuneRegionCode, logConfig);
 
             if (exitCode == 0)
             {
@@ -250,7 +250,7 @@ namespace QuavaVia
         {
             outputWriter.WriteInformation($"Pre-checking firmware '{path}' for device '{pid}'");
 
-            if (fwuUpdater == null)
+            if (firmwareUpdater == null)
             {
                 return;
             }
@@ -266,7 +266,7 @@ namespace QuavaVia
 
             // ToArray keeps the returned codes stable, since they are enumerated several times
             // below.
-            var errorCodes = fwuUpdater.CheckPreConditions(validPid, path).ToArray();
+            var errorCodes = firmwareUpdater.CheckPreConditions(validPid, path).ToArray();
             var outputDevices = new List<TableRow>();
 
             // A result fails if any code is nonzero; every code is listed then, including zeros.
