@@ -267,25 +267,25 @@ namespace QuavaVia
             // ToArray keeps the returned codes stable, since they are enumerated several times
             // below.
             var errorCodes = firmwareUpdater.CheckPreConditions(validPid, path).ToArray();
-            var outputDevices = new List<TableRow>();
+            var rows = new List<TableRow>();
 
             // A result fails if any code is nonzero; every code is listed then, including zeros.
             if (errorCodes.Any(code => code != (int)ExitCode.Success))
             {
                 foreach (var code in errorCodes)
                 {
-                    outputDevices.Add(new TableRow(pid, path, false, code, ErrorMessageHelper.Get(code)));
+                    rows.Add(new TableRow(pid, path, false, code, ErrorMessageHelper.Get(code)));
                 }
 
-                outputWriter.WriteData(new[] { "PID", "Firmware", "Pass", "Exit Code", "Error Message" }, outputDevices);
+                outputWriter.WriteData(new[] { "PID", "Firmware", "Pass", "Exit Code", "Error Message" }, rows);
                 // The process exits with the first nonzero code, so the order of codes from the
                 // updater decides it.
                 this.outputWriter.Flush(errorCodes.First(code => code != (int)ExitCode.Success));
                 return;
             }
 
-            outputDevices.Add(new TableRow(pid, path, true));
-            outputWriter.WriteData(new[] { "PID", "Firmware", "Pass" }, outputDevices);
+            rows.Add(new TableRow(pid, path, true));
+            outputWriter.WriteData(new[] { "PID", "Firmware", "Pass" }, rows);
 
             this.outputWriter.Flush((int)ExitCode.Success);
             this.outputWriter.Flush((int)ExitCode.Success);
@@ -313,15 +313,15 @@ namespace QuavaVia
                 }
 
                 outputWriter.WriteInformation($"Firmware versions available for download from vendor.example");
-                var outputDevices = new List<TableRow>();
+                var rows = new List<TableRow>();
 
                 // Newest releases are listed first.
                 foreach (var release in firmwareReleases.OrderByDescending(f => f.ReleaseDate))
                 {
-                    outputDevices.Add(new TableRow(pid, release.FirmwareVersion, release.ReleaseDate, release.SizeInKilobytes.ToString() + " KB"));
+                    rows.Add(new TableRow(pid, release.FirmwareVersion, release.ReleaseDate, release.SizeInKilobytes.ToString() + " KB"));
                 }
 
-                outputWriter.WriteData(new[] { "PID", "FirmwareVersion", "Release Date", "Size" }, outputDevices);
+                outputWriter.WriteData(new[] { "PID", "FirmwareVersion", "Release Date", "Size" }, rows);
             }
             catch (Exception)
             {
