@@ -288,7 +288,6 @@ namespace QuavaVia
             outputWriter.WriteData(new[] { "PID", "Firmware", "Pass" }, rows);
 
             this.outputWriter.Flush((int)ExitCode.Success);
-            this.outputWriter.Flush((int)ExitCode.Success);
         }
 
         private void ListFirmware(string pid)
