@@ -39,12 +39,12 @@ namespace QuavaVia
 
             try
             {
-                var firmwareLinks = httpClient.GetFromJsonAsync<List<FirmwareRelease>>(apiUrl)
+                var firmwareReleases = httpClient.GetFromJsonAsync<List<FirmwareRelease>>(apiUrl)
                     .GetAwaiter().GetResult();
 
                 // Version matching is exact and case-sensitive after trimming; a null list from
                 // the server is treated the same as no match.
-                var firmwareRelease = firmwareLinks?.FirstOrDefault(f => f.FirmwareVersion == version.Trim());
+                var firmwareRelease = firmwareReleases?.FirstOrDefault(f => f.FirmwareVersion == version.Trim());
                 if (firmwareRelease == null)
                 {
                     this.outputWriter.WriteWarning("Firmware not found");
@@ -108,8 +108,8 @@ namespace QuavaVia
             {
                 // Blocking on tasks wraps failures in AggregateException; the innermost message is
                 // shown instead of the generic wrapper text.
-                string runnerMessage = (ex as AggregateException)?.GetBaseException().Message ?? ex.Message;
-                this.outputWriter.WriteError("Firmware download failed: " + runnerMessage);
+                string message = (ex as AggregateException)?.GetBaseException().Message ?? ex.Message;
+                this.outputWriter.WriteError("Firmware download failed: " + message);
                 this.outputWriter.Flush();
                 return false;
             }
