@@ -42,17 +42,16 @@ public static class PropertyTransactionExtensions
     }
 
     public static void SetProperty(this IPropertyTransaction transaction, string propertyName, JToken value) {
-        var type = value.Type;
         // Integers and booleans keep their type; objects become nested values.
-        switch (type) {
+        switch (value.Type) {
             case JTokenType.Integer:
                 transaction.Set(propertyName, new IntegerPropertyValue((int)value));
                 break;
             case JTokenType.Object:
-                var jtObject = CreateDictionaryFromJson(value);
-                transaction.Set(propertyName, new ObjectPropertyValue(jtObject));
+                var dict = CreateDictionaryFromJson(value);
+                transaction.Set(propertyName, new ObjectPropertyValue(dict));
                 break;
-            case var b when b == JTokenType.Boolean:
+            case JTokenType.Boolean:
                 transaction.Set(propertyName, new BooleanPropertyValue((bool)value));
                 break;
             default:
