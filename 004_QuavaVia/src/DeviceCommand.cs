@@ -89,7 +89,7 @@ namespace QuavaVia
             foreach (var name in names)
             {
                 // The subscription is never disposed; it stays live until the process ends.
-                var subscription = (await sdk.AddDeviceWatch(name)).Subscribe(device =>
+                (await sdk.AddDeviceWatch(name)).Subscribe(device =>
                 {
                     outputWriter.WriteInformation($"Device Event '{name}' triggered:");
                     outputWriter.WriteData(
