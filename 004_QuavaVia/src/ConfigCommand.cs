@@ -220,9 +220,9 @@ namespace QuavaVia
 
         await ConfigurationApplyRequired( configPath );
 
-        outputWriter.Flush( 0 );
+        outputWriter.Flush( (int)ExitCode.Success );
         trackingService.Flush();
-        Environment.Exit( 0 );
+        Environment.Exit( (int)ExitCode.Success );
         return true;
       }
 

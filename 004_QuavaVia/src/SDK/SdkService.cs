@@ -455,7 +455,7 @@ public class SdkService : ISdkService
                 if (property.IsWatchable)
                 {
                     outputWriter.WriteInformation($"Start watching property event '{propertyName}' for PID {pid}");
-                    outputWriter.Flush(0);
+                    outputWriter.Flush((int)ExitCode.Success);
                     // Removal of this product id now triggers the disconnect message.
                     watchedDevices.Add(pid);
                     watching = true;
@@ -483,7 +483,7 @@ public class SdkService : ISdkService
         if ("deviceAdded".Equals(eventName, StringComparison.OrdinalIgnoreCase))
         {
             outputWriter.WriteInformation("Start watching device added events");
-            outputWriter.Flush(0);
+            outputWriter.Flush((int)ExitCode.Success);
             watching = true;
             return api!.DeviceAdded;
         }
@@ -491,7 +491,7 @@ public class SdkService : ISdkService
         if ("deviceRemoved".Equals(eventName, StringComparison.OrdinalIgnoreCase))
         {
             outputWriter.WriteInformation("Start watching device removed events");
-            outputWriter.Flush(0);
+            outputWriter.Flush((int)ExitCode.Success);
             watching = true;
             return api!.DeviceRemoved;
         }
