@@ -535,16 +535,15 @@ namespace QuavaVia
     }
 
     /// <summary>
-    /// Parameters are dynamic, so the GetConfiguredFirmwarePath call and the checks bind at run
-    /// time. A configured Version must equal the installed one; without it, the check is a
+    /// A configured Version must equal the installed one; without it, the check is a
     /// substring test of the installed version inside the configured path. A model with no
     /// LocalPath and no Version yields null and never requires an update.
     /// </summary>
-    private static bool IsFirmwareUpdateRequired( dynamic deviceModel, dynamic device )
+    private static bool IsFirmwareUpdateRequired( DeviceModel deviceModel, Device device )
     {
       var configuredFirmwarePath = GetConfiguredFirmwarePath( deviceModel );
       string? configuredVersion = deviceModel.Firmware?.Version;
-      return System.String.IsNullOrWhiteSpace( configuredFirmwarePath ) == false && ( System.String.IsNullOrWhiteSpace( configuredVersion )
+      return string.IsNullOrWhiteSpace( configuredFirmwarePath ) == false && ( string.IsNullOrWhiteSpace( configuredVersion )
         ? configuredFirmwarePath.Contains( device.FirmwareVersion ) == false
         : configuredVersion != device.FirmwareVersion );
     }
