@@ -211,7 +211,7 @@ public class EasyCallControlFactory : IEasyCallControlFactory
         // Native support needs the option enabled and at least one current connection exposing the
         // channel. With the option off (the default), this is always false.
         return device != null
-                     && options.EnableNativeBluetoothCallControl
-                     && device.CurrentConnections.Any(c => c.HasChannel<IEasyCallControlChannel>());
+               && options.EnableNativeBluetoothCallControl
+               && device.CurrentConnections.Any(c => c.HasChannel<IEasyCallControlChannel>());
     }
 }
