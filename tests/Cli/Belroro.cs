@@ -10,7 +10,7 @@ public sealed class Belroro : IDisposable
 {
 	public static readonly string Root = FindRoot();
 	private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
-	public static readonly string Folder = Path.Combine(Root, "004_QuavaVia", "bin", Configuration, "net10.0");
+	public static readonly string Folder = Path.Combine(Root, "QuavaVia", "bin", Configuration, "net10.0");
 	private readonly Process server;
 
 	public Belroro()
